@@ -1,0 +1,7 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace WinFormsGraphicsDevice
+{
+	public delegate void UpdateProgressHandler( float progress );
+}
