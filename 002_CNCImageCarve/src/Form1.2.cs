@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using ClipperLib;
 using System.Drawing.Text;
 using Microsoft.Xna.Framework;
-using quateRia;
 using WinFormsGraphicsDevice;
 using CNCHelper;
 using Microsoft.Xna.Framework.Graphics;
@@ -500,7 +499,7 @@ namespace CNCImageCarve
         private void calculateBitShape(BitType bitType)
         {
             bitShapeOffsets = new float[bitRadiusX * 2 + 1, bitRadiusY * 2 + 1];
-            if (bitType == BitType.Sphere)
+            if (bitType == BitType.BallNose)
             {
                 for (int y = -bitRadiusY; y <= bitRadiusY; y++)
                 {
@@ -523,7 +522,7 @@ namespace CNCImageCarve
                     }
                 }
             }
-            else if (bitType == BitType.Flat)
+            else if (bitType == BitType.EndMill)
             {
                 for (int y = -bitRadiusY; y <= bitRadiusY; y++)
                 {
@@ -537,13 +536,13 @@ namespace CNCImageCarve
                     }
                 }
             }
-            else if (bitType == BitType.Vee90 || bitType == BitType.Vee60)
+            else if (bitType == BitType.VCarve90 || bitType == BitType.VCarve60)
             {
                 // A vee's offset grows linearly with distance as len / tan(half angle) * radius.
                 // For the 90° bit, tan 45° = 1, so the offset reaches radius at the rim. For the
                 // 60° bit it is about 1.73 times steeper.
                 float mult = (float)Math.Tan(Math.PI / 4.0);
-                if (bitType == BitType.Vee60)
+                if (bitType == BitType.VCarve60)
                     mult = (float)Math.Tan(Math.PI / 6.0);
                 for (int y = -bitRadiusY; y <= bitRadiusY; y++)
                 {
@@ -836,7 +835,7 @@ namespace CNCImageCarve
                 sb.AppendLine("(Bit Stepover: " + bit.passOverlap.ToString("0.#####") + ")");
 
                 sb.AppendLine("G00 (rapids)");
-                if (bit.units == Units.Imperial)
+                if (bit.units == Units.Inch)
                     sb.AppendLine("G20 (inches)");
                 else
                     sb.AppendLine("G21 (mm)");

@@ -32,11 +32,11 @@ namespace CNCImageCarve
             updateBitNames();
 
             bool prevMM = isMM;
-            if (carveBit.units == CNCHelper.Units.Metric && hogBit.units == CNCHelper.Units.Metric)
+            if (carveBit.units == CNCHelper.Units.Millimeter && hogBit.units == CNCHelper.Units.Millimeter)
             {
                 isMM = true;
             }
-            else if (carveBit.units == CNCHelper.Units.Imperial && hogBit.units == CNCHelper.Units.Imperial)
+            else if (carveBit.units == CNCHelper.Units.Inch && hogBit.units == CNCHelper.Units.Inch)
             {
                 isMM = false;
             }
@@ -399,6 +399,7 @@ namespace CNCImageCarve
         private void saveDefaults()
         {
             ProjectData pd = gatherProjectData(false);
+            System.IO.Directory.CreateDirectory(System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "/alleTia/Carve");
             if (System.IO.File.Exists(System.Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "/alleTia/Carve/defaultProject.cnc"))
             {
                 try
@@ -454,7 +455,7 @@ namespace CNCImageCarve
                 {
                     fs.Close();
                 }
-                isMM = carveBit.units == CNCHelper.Units.Metric && hogBit.units == CNCHelper.Units.Metric;
+                isMM = carveBit.units == CNCHelper.Units.Millimeter && hogBit.units == CNCHelper.Units.Millimeter;
             }
         }
 
@@ -594,7 +595,7 @@ namespace CNCImageCarve
                 timeScale.Value = pd.timeScale < (float)timeScale.Minimum || pd.timeScale > (float)timeScale.Maximum ? 1 : (decimal)pd.timeScale;
             }
 
-            isMM = carveBit.units == Units.Metric && hogBit.units == Units.Metric;
+            isMM = carveBit.units == Units.Millimeter && hogBit.units == Units.Millimeter;
             updateBitNames();
             try
             {

@@ -93,7 +93,10 @@ namespace CNCImageCarve
 			// rather than its centre follows the outline. For example, a 0.25 bit with no extra
 			// offset shifts by 0.125*1000 = 125 integer units. The checkbox flips the sign to cut
 			// on the other side.
-			outlinePoints = Clipper.OffsetPaths(outlinePoints, (int)(((currentSettings.profileBit.diameter * 0.5f) + currentSettings.profileOffset) * conversion * side), JoinType.jtRound, EndType_.etClosed, 3);
+			ClipperOffset offsetter = new ClipperOffset(3);
+			offsetter.AddPaths(outlinePoints, JoinType.jtRound, EndType.etClosedPolygon);
+			outlinePoints = new List<List<IntPoint>>();
+			offsetter.Execute(ref outlinePoints, (int)(((currentSettings.profileBit.diameter * 0.5f) + currentSettings.profileOffset) * conversion * side));
 			
 			for(int i = 0; i < outlinePoints.Count; i++)
 			{

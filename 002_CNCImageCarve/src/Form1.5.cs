@@ -6,7 +6,6 @@ using System.Text;
 using System.Resources;
 using System.Windows.Forms;
 
-using DIYCNCCommon;
 
 namespace CNCImageCarve
 {

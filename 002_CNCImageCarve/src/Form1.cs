@@ -11,7 +11,6 @@ using System.Runtime.InteropServices;
 using System.IO;
 using CNCImageCarve.Properties;
 using ClipperLib;
-using MeasureTime;
 using System.Threading;
 using Rhino.Licensing;
 using Microsoft.Xna.Framework;
@@ -620,7 +619,7 @@ namespace CNCImageCarve
                 UIUpdate(generate, "Generate");
                 return;
             }
-            isMM = (currentSettings.carveBit.units == CNCHelper.Units.MM);
+            isMM = (currentSettings.carveBit.units == CNCHelper.Units.Millimeter);
             isProcessing = true;
             xnaViewer1.blockDraw = true;
             carveSteps = new List<Step>();

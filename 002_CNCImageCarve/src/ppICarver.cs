@@ -20,7 +20,7 @@ namespace CNCImageCarve
         public string Process(ProjectData currentSettings, string gcode)
         {
             bool conv = false;
-            if (currentSettings.carveBit.units == Units.inch)
+            if (currentSettings.carveBit.units == Units.Inch)
             {
                 conv = MessageBox.Show("Should this gCode be converted from inches to millimeters?",
                                               "Convert to MM?",

@@ -11,6 +11,7 @@ namespace CNCHelper
 
 		VCarve90,
 		VCarve60,
+		FlatEmbeddingBit,
 	}
 
 	public enum Units

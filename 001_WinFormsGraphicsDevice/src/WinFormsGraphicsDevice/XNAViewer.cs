@@ -12,7 +12,6 @@ using Point = Microsoft.Xna.Framework.Point;
 
 namespace WinFormsGraphicsDevice
 {
-	public delegate void UpdateProgressHandler(float progress);
 
 	public class XNAViewer : GraphicsDeviceControl
 	{
@@ -237,7 +236,7 @@ namespace WinFormsGraphicsDevice
 		{
 			GC.Collect();
 			
-			if(units == Units.in_units)
+			if(units == Units.Inch)
 			{
 				mouseSpeed = 0.01f;
 				createRulerInches(dimensions);
@@ -325,7 +324,7 @@ namespace WinFormsGraphicsDevice
 					bitShapeOffsets[x+bitRadius, y+bitRadius] = (float)((1-Math.Sqrt(sqr))*radius);
 				}
 			}
-			else if(bitType == BitType.Flat)
+			else if(bitType == BitType.EndMill)
 			{
 				for(int y = -bitRadius; y<=bitRadius; y++)
 				{
