@@ -628,7 +628,6 @@ namespace CNCImageCarve
             xnaViewer1.ClearRenderData();
             imageHeights = null;
             GC.Collect();
-            GC.WaitForFullGCComplete();
             updateProgress(0);
             UIUpdate(progressText, "");
 

@@ -133,7 +133,6 @@ namespace WinFormsGraphicsDevice
 			int sizeY = (int)(dimensions.Y * carveResolution);
 			
 			GC.Collect();
-			GC.WaitForFullGCComplete();
 			
 			carveHeights = new float[sizeX, sizeY];
 			carveTop = Array.CreateInstance(typeof(VertexPositionNormalTexture), sizeX*sizeY*6);
@@ -600,7 +599,7 @@ namespace WinFormsGraphicsDevice
 			
 			timer = Stopwatch.StartNew();
 			
-			Application.Idle += delegate { Invalidate(); };
+			Application.Idle += delegate { if (RealtimeDraw) Invalidate(); };
 			
 			camera.FieldOfView = FOV;
 			camera.FarPlaneDistance = 1000;

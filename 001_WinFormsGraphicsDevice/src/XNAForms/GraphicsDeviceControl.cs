@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -68,6 +67,9 @@ namespace XNAForms
 			base.OnHandleDestroyed(e);
 		}
 
+		/// <summary>
+		/// The device paints the whole window, so the background is left alone once it exists.
+		/// </summary>
 		protected override void OnPaintBackground(PaintEventArgs e)
 		{
 			if (graphicsDevice == null)
@@ -77,10 +79,7 @@ namespace XNAForms
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			if (graphicsDevice == null)
-			{
-				e.Graphics.Clear(Color.DarkGray);
 				return;
-			}
 			PresentationParameters parameters = graphicsDevice.PresentationParameters;
 			if (parameters.BackBufferWidth < ClientSize.Width || parameters.BackBufferHeight < ClientSize.Height)
 			{
