@@ -211,7 +211,7 @@ namespace CNCImageCarve
                                 }
                             }
                         }
-                        if (j + 1 >= total)
+                        if (next >= total || j >= total)
                             last = true;
                         else
                             consolidated.Add(modified[i][j]);
@@ -877,14 +877,14 @@ namespace CNCImageCarve
                 float argX = stepsToCode[i].X;
                 float argY = stepsToCode[i].Y;
                 float argZ = stepsToCode[i].Z;
+                argX -= offset.X;
+                argY -= offset.Y;
                 if (currentSettings.postProcessor == 1 && !isMM)
                 {
                     argX *= 25.4f;
                     argY *= 25.4f;
                     argZ *= 25.4f;
                 }
-                argX -= offset.X;
-                argY -= offset.Y;
                 // A nonzero cutAxis swaps X and Y in the output.
                 if (currentSettings.cutAxis == 0)
                     sb.AppendLine(stepsToCode[i].preCode + " X" + argX.ToString("0.00000") + " Y" + argY.ToString("0.00000") + " Z" + argZ.ToString("0.00000"));

@@ -98,7 +98,10 @@ namespace CNCImageCarve
                 return;
             }
 
-            pictureBox1.Image.RotateFlip(RotateFlipType.RotateNoneFlipX);
+            // The flip is made on a clone: libgdiplus leaves a copied bitmap unflipped in place.
+            Image flipped = (Image)pictureBox1.Image.Clone();
+            flipped.RotateFlip(RotateFlipType.RotateNoneFlipX);
+            pictureBox1.Image = flipped;
             pictureBox1.Invalidate();
         }
 
@@ -130,7 +133,10 @@ namespace CNCImageCarve
                 return;
             }
 
-            pictureBox1.Image.RotateFlip(RotateFlipType.Rotate180FlipX);
+            // The flip is made on a clone: libgdiplus leaves a copied bitmap unflipped in place.
+            Image flipped = (Image)pictureBox1.Image.Clone();
+            flipped.RotateFlip(RotateFlipType.Rotate180FlipX);
+            pictureBox1.Image = flipped;
             pictureBox1.Invalidate();
         }
 

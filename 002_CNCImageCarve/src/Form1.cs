@@ -319,6 +319,7 @@ namespace CNCImageCarve
                 if (type == "jpg" || type == "png" || type == "bmp")
                 {
                     loadImage(files[0]);
+                    if (aspectRatioCheck.Checked) { updateAspectRatio(true); }
                 }
                 else if (type == "cnc")
                 {

@@ -1,3 +1,4 @@
+using System.Windows.Forms;
 using Controls;
 using Xunit;
 
@@ -5,15 +6,31 @@ namespace CNCImageCarve.Tests
 {
     public class RollupPanelTests
     {
-        [Fact]
-        public void RollsUpToItsHeaderAndBackToItsHeight()
+        static void Click(RollupPanel p, int y)
         {
-            RollupPanel panel = new RollupPanel();
-            panel.Height = 150;
-            panel.Expanded = false;
-            Assert.Equal(panel.HeaderHeight, panel.Height);
-            panel.Expanded = true;
-            Assert.Equal(150, panel.Height);
+            R.Call(p, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 10, y, 0));
+        }
+
+        [Theory]
+        [InlineData(0, true)]
+        [InlineData(21, true)]
+        [InlineData(22, false)]
+        [InlineData(100, false)]
+        public void OnlyAClickOnTheHeaderRollsUp(int y, bool rolls)
+        {
+            RollupPanel p = new RollupPanel { Height = 150 };
+            Click(p, y);
+            Assert.Equal(rolls ? p.HeaderHeight : 150, p.Height);
+        }
+
+        [Fact]
+        public void UnrollingRestoresTheHeightFromBeforeRollingUp()
+        {
+            RollupPanel p = new RollupPanel { Height = 150 };
+            Click(p, 5);
+            p.Height = 80;   // layout squeezing the rolled-up panel is not remembered
+            Click(p, 5);
+            Assert.Equal(150, p.Height);
         }
     }
 }

@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using CNCHelper;
+using Microsoft.Xna.Framework;
+using WinFormsGraphicsDevice;
+using Xunit;
+
+namespace CNCImageCarve.Tests
+{
+    /// <summary>The preview's carving and orbit camera.</summary>
+    public class ViewerRuleTests
+    {
+        /// <summary>A 0.2 bit cutting 0.1 deep along y = 1 from x = 0.5 to 1.5 of a 2 x 2 in block at 32 px/in.</summary>
+        static XNAViewer Carved(BitType type)
+        {
+            XNAViewer v = new XNAViewer();
+            List<Step> path = new List<Step> { new Step(0.5f, 1, -0.1f), new Step(1.5f, 1, -0.1f) }, none = new List<Step>();
+            v.setPathLines(ref path, ref none);
+            v.previewCarving(new Vector3(2, 2, 0.5f), 0.1f, 0.1f, Units.Inch, 32, type, type);
+            return v;
+        }
+
+        [Theory]
+        [InlineData(BitType.EndMill, -0.1f)]
+        [InlineData(BitType.BallNose, -0.0745356f)]   // -0.1 + (1 - sqrt(1 - (2/3)^2)) * 0.1
+        [InlineData(BitType.VCarve90, -0.0333333f)]   // -0.1 + 2/3 * 0.1
+        public void PathIsCarvedToTheBitsShape(BitType type, float twoPixelsAside)
+        {
+            XNAViewer v = Carved(type);
+            float[,] h = R.Get<float[,]>(v, "carveHeights");
+            Assert.Equal(64 * 64, h.Length);
+            Assert.Equal(-0.1f, h[32, 32], 5);
+            Assert.Equal(twoPixelsAside, h[32, 34], 5);
+            Assert.Equal(0f, h[32, 40]);
+            Assert.Equal(64 * 64 * 6, R.Get<Array>(v, "carveTop").Length);
+        }
+
+        [Fact]
+        public void CameraLooksDownZAtTheBlockAfterCarving()
+        {
+            OrbitCamera cam = R.Get<OrbitCamera>(Carved(BitType.EndMill), "camera");
+            float d = (float)(1 / Math.Tan(0.5));   // half the 2 in width over tan(fov / 2)
+            Assert.Equal(new Vector3(1, 1, 0.25f), cam.LookAt);
+            Assert.Equal(d, cam.Distance, 4);
+            Assert.Equal(new Vector3(0, 0, -1), cam.Direction);
+            Assert.Equal(new Vector3(0, 1, 0), cam.Up);
+            Assert.Equal(0.25f + d, cam.Position.Z, 4);
+            cam.Update();
+            Vector3 seen = Vector3.Transform(cam.LookAt, cam.View);
+            Assert.Equal(0f, seen.X, 4);
+            Assert.Equal(0f, seen.Y, 4);
+            Assert.Equal(-d, seen.Z, 4);
+        }
+
+        [Theory]
+        [InlineData(0.7f, 0.3f)]
+        [InlineData(-2f, 1.2f)]
+        [InlineData(3f, -0.5f)]
+        public void CameraUpIsSquareToItsDirectionAndPhiTiltsFromZ(float theta, float phi)
+        {
+            OrbitCamera cam = new OrbitCamera { Theta = theta, Phi = phi };
+            Assert.Equal(0f, Vector3.Dot(cam.Up, cam.Direction), 5);
+            Assert.Equal(1f, cam.Direction.Length(), 5);
+            Assert.Equal(1f, cam.Up.Length(), 5);
+            Assert.Equal(-Math.Cos(phi), cam.Direction.Z, 5);
+        }
+    }
+}
