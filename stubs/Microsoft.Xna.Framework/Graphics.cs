@@ -77,7 +77,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class RasterizerState
     {
-        public static readonly RasterizerState CullNone = new RasterizerState();
         public static readonly RasterizerState CullClockwise = new RasterizerState();
         public static readonly RasterizerState CullCounterClockwise = new RasterizerState();
     }
@@ -91,7 +90,6 @@ namespace Microsoft.Xna.Framework.Graphics
     public class SamplerState
     {
         public static readonly SamplerState LinearClamp = new SamplerState();
-        public static readonly SamplerState LinearWrap = new SamplerState();
     }
 
     public class SamplerStateCollection
@@ -107,14 +105,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class Texture2D
     {
-        public Texture2D(GraphicsDevice graphicsDevice, int width, int height)
-        {
-            Width = width;
-            Height = height;
-        }
-
-        public int Width { get; private set; }
-        public int Height { get; private set; }
     }
 
     public class GraphicsDevice : IDisposable

@@ -23,7 +23,7 @@ namespace Microsoft.Xna.Framework
         }
     }
 
-    public struct Vector3 : IEquatable<Vector3>
+    public struct Vector3
     {
         public float X;
         public float Y;
@@ -81,13 +81,6 @@ namespace Microsoft.Xna.Framework
         public static Vector3 operator *(Vector3 v, float s) { return new Vector3(v.X * s, v.Y * s, v.Z * s); }
         public static Vector3 operator *(float s, Vector3 v) { return v * s; }
         public static Vector3 operator /(Vector3 v, float s) { return new Vector3(v.X / s, v.Y / s, v.Z / s); }
-        public static bool operator ==(Vector3 a, Vector3 b) { return a.Equals(b); }
-        public static bool operator !=(Vector3 a, Vector3 b) { return !a.Equals(b); }
-
-        public bool Equals(Vector3 other) { return X == other.X && Y == other.Y && Z == other.Z; }
-        public override bool Equals(object obj) { return obj is Vector3 && Equals((Vector3)obj); }
-        public override int GetHashCode() { return ToNumerics().GetHashCode(); }
-        public override string ToString() { return "{X:" + X + " Y:" + Y + " Z:" + Z + "}"; }
     }
 
     public struct Matrix
@@ -136,7 +129,6 @@ namespace Microsoft.Xna.Framework
     {
         public static float Min(float a, float b) { return Math.Min(a, b); }
         public static float Max(float a, float b) { return Math.Max(a, b); }
-        public static float Clamp(float value, float min, float max) { return Math.Min(Math.Max(value, min), max); }
     }
 
     public struct Point
@@ -183,7 +175,5 @@ namespace Microsoft.Xna.Framework
         public static Color GreenYellow { get { return new Color(173, 255, 47); } }
         public static Color MediumPurple { get { return new Color(147, 112, 219); } }
         public static Color BurlyWood { get { return new Color(222, 184, 135); } }
-        public static Color SaddleBrown { get { return new Color(139, 69, 19); } }
-        public static Color Wheat { get { return new Color(245, 222, 179); } }
     }
 }
