@@ -8,7 +8,8 @@ namespace CNCImageCarve
     /// <summary>
     /// Keeps the list of known router bits and lets the user pick one for the carve, hog, profile
     /// or halftone pass. Edits are made on copies; only OK puts them into the list and hands the
-    /// chosen bit to the owner, so Cancel leaves everything as it was.
+    /// chosen bit to the owner, so Cancel leaves the list as it was. When the caller has no bit
+    /// yet, the bit the dialog starts with selected is handed back through its ref parameter.
     /// </summary>
     public class BitManager : Form
     {
@@ -36,7 +37,8 @@ namespace CNCImageCarve
             : this()
         {
             // The dialog works on copies of the listed bits. The passed bit is selected; when it
-            // isn't in the list, a copy of it is added to the working list.
+            // isn't in the list, a copy of it is added to the working list; when it is null, the
+            // first listed bit is selected and handed back.
             int selected = -1;
             for (int i = 0; i < bits.Count; i++)
             {
@@ -54,6 +56,7 @@ namespace CNCImageCarve
             if (selected < 0 && workingBits.Count > 0)
             {
                 selected = 0;
+                bit = bits[selected];
             }
 
             foreach (BitData b in workingBits)

@@ -5,11 +5,7 @@ using System.Windows.Forms;
 
 namespace Microsoft.Xna.Framework.Graphics
 {
-    public interface IVertexType
-    {
-    }
-
-    public struct VertexPositionColor : IVertexType
+    public struct VertexPositionColor
     {
         public Vector3 Position;
         public Color Color;
@@ -21,7 +17,7 @@ namespace Microsoft.Xna.Framework.Graphics
         }
     }
 
-    public struct VertexPositionNormalTexture : IVertexType
+    public struct VertexPositionNormalTexture
     {
         public Vector3 Position;
         public Vector3 Normal;
@@ -31,14 +27,12 @@ namespace Microsoft.Xna.Framework.Graphics
     public enum PrimitiveType
     {
         TriangleList,
-        TriangleStrip,
         LineList,
         LineStrip,
     }
 
     public enum GraphicsProfile
     {
-        Reach,
         HiDef,
     }
 
@@ -56,15 +50,11 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public struct Viewport
     {
-        public int X;
-        public int Y;
         public int Width;
         public int Height;
 
         public Viewport(int x, int y, int width, int height)
         {
-            X = x;
-            Y = y;
             Width = width;
             Height = height;
         }
@@ -136,7 +126,7 @@ namespace Microsoft.Xna.Framework.Graphics
             clearColor = color;
         }
 
-        public void DrawUserPrimitives<T>(PrimitiveType primitiveType, T[] vertexData, int vertexOffset, int primitiveCount) where T : struct, IVertexType
+        public void DrawUserPrimitives<T>(PrimitiveType primitiveType, T[] vertexData, int vertexOffset, int primitiveCount) where T : struct
         {
         }
 

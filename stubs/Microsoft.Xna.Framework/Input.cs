@@ -7,7 +7,6 @@ namespace Microsoft.Xna.Framework.Input
 {
     public enum Keys
     {
-        None = 0,
         Space = 32,
     }
 

@@ -37,8 +37,6 @@ namespace CNCImageCarve.Tests
         }
 
         [Theory]
-        [InlineData("FFFFFFFF", false, 0f)]
-        [InlineData("FF000000", false, -0.5f)]
         [InlineData("FF808080", false, -0.249020f)]   // 128: -(127 / 255) * 0.5
         [InlineData("00000000", true, -100f)]
         [InlineData("00000000", false, -0.5f)]

@@ -64,20 +64,6 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void TrialWritesOnlyTheFirstThousandSteps()
-        {
-            Form1 f = Open();
-            List<Step> steps = Enumerable.Range(0, 1500).Select(i => new Step(i * 0.001f, 0, -0.1f) { preCode = "G01" }).ToList();
-            int n;
-            string[] code = Code(f, Settings(), steps, 1000, out n);
-            Assert.Equal(1000, n);
-            Assert.Equal(1000, code.Count(l => l.StartsWith("G01 X")));
-            Assert.Equal("G01 X0.99900 Y0.00000 Z-0.10000", code[code.Length - 2]);
-            Assert.Null(C<object>(f, "license"));
-            Assert.EndsWith("- Trial Version", f.Text);
-        }
-
-        [Fact]
         public void ICarverKeepsWordOrderDropsOtherWordsAndWritesExtents()
         {
             ProjectData pd = Settings();

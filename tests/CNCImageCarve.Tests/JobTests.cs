@@ -14,7 +14,7 @@ using Color = System.Drawing.Color;
 
 namespace CNCImageCarve.Tests
 {
-    /// <summary>One test per job of JOBS.md, through Form1's wired controls.</summary>
+    /// <summary>One test per job the program offers, through Form1's wired controls.</summary>
     public class JobTests : FormTest
     {
         static readonly Regex Move = new Regex(@"^G0[01] X-?\d+\.\d{5} Y-?\d+\.\d{5} Z-?\d+\.\d{5}$", RegexOptions.Multiline);
@@ -100,6 +100,15 @@ namespace CNCImageCarve.Tests
             Assert.Equal("Carve: 3.175mm BallNose", C<Button>(f, "selectCarve").Text);
             Assert.Equal("Hog: 6.35mm EndMill", C<Button>(f, "selectHog").Text);
             Assert.Equal(50.8m, Num(f, "workWidth").Value);
+        }
+
+        [Fact]
+        public void CancellingTheFirstHalftoneBitChoiceKeepsTheListedBit()
+        {
+            Form1 f = Open();
+            Assert.Single(Ui.Answer(() => Click(f, "selectHalftone"), "Cancel"));
+            Assert.Equal((decimal)BitManager.bits[0].diameter, Num(f, "maxDotSize").Maximum);
+            Assert.Same(BitManager.bits[0], C<BitData>(f, "halftoneBit"));
         }
 
         [Fact]

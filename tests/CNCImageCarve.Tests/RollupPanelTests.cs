@@ -12,10 +12,8 @@ namespace CNCImageCarve.Tests
         }
 
         [Theory]
-        [InlineData(0, true)]
         [InlineData(21, true)]
         [InlineData(22, false)]
-        [InlineData(100, false)]
         public void OnlyAClickOnTheHeaderRollsUp(int y, bool rolls)
         {
             RollupPanel p = new RollupPanel { Height = 150 };

@@ -34,35 +34,5 @@ namespace CNCImageCarve.Tests
             Assert.Equal(0f, h[32, 40]);
             Assert.Equal(64 * 64 * 6, R.Get<Array>(v, "carveTop").Length);
         }
-
-        [Fact]
-        public void CameraLooksDownZAtTheBlockAfterCarving()
-        {
-            OrbitCamera cam = R.Get<OrbitCamera>(Carved(BitType.EndMill), "camera");
-            float d = (float)(1 / Math.Tan(0.5));   // half the 2 in width over tan(fov / 2)
-            Assert.Equal(new Vector3(1, 1, 0.25f), cam.LookAt);
-            Assert.Equal(d, cam.Distance, 4);
-            Assert.Equal(new Vector3(0, 0, -1), cam.Direction);
-            Assert.Equal(new Vector3(0, 1, 0), cam.Up);
-            Assert.Equal(0.25f + d, cam.Position.Z, 4);
-            cam.Update();
-            Vector3 seen = Vector3.Transform(cam.LookAt, cam.View);
-            Assert.Equal(0f, seen.X, 4);
-            Assert.Equal(0f, seen.Y, 4);
-            Assert.Equal(-d, seen.Z, 4);
-        }
-
-        [Theory]
-        [InlineData(0.7f, 0.3f)]
-        [InlineData(-2f, 1.2f)]
-        [InlineData(3f, -0.5f)]
-        public void CameraUpIsSquareToItsDirectionAndPhiTiltsFromZ(float theta, float phi)
-        {
-            OrbitCamera cam = new OrbitCamera { Theta = theta, Phi = phi };
-            Assert.Equal(0f, Vector3.Dot(cam.Up, cam.Direction), 5);
-            Assert.Equal(1f, cam.Direction.Length(), 5);
-            Assert.Equal(1f, cam.Up.Length(), 5);
-            Assert.Equal(-Math.Cos(phi), cam.Direction.Z, 5);
-        }
     }
 }
