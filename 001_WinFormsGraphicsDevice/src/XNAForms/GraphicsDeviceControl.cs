@@ -16,7 +16,7 @@ namespace XNAForms
 		public GraphicsDevice GraphicsDevice { get { return graphicsDevice; } }
 
 		/// <summary>
-		/// False: draw only when updateDraw asks. True: draw on every paint and keep repainting.
+		/// False: draw only when updateDraw asks. True: draw on every paint (XNAViewer keeps repainting then).
 		/// </summary>
 		public bool RealtimeDraw { get; set; }
 
@@ -94,8 +94,6 @@ namespace XNAForms
 				Draw();
 			}
 			graphicsDevice.Present(null, null, Handle);
-			if (RealtimeDraw)
-				Invalidate();
 		}
 	}
 }
