@@ -74,4 +74,23 @@ namespace CNCImageCarve
         public Origin origin;
         public float timeScale = 1f;
     }
+
+    /// <summary>
+    /// Lets a project file name only the types a ProjectData holds, so opening a file builds
+    /// nothing else.
+    /// </summary>
+    public class ProjectDataBinder : System.Runtime.Serialization.SerializationBinder
+    {
+        private static readonly Type[] allowed = { typeof(ProjectData), typeof(BitData), typeof(Units), typeof(BitType), typeof(Origin), typeof(Bitmap), typeof(StringBuilder) };
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            foreach (Type t in allowed)
+            {
+                if (t.FullName == typeName && t.Assembly.GetName().Name == new System.Reflection.AssemblyName(assemblyName).Name)
+                    return t;
+            }
+            throw new System.Runtime.Serialization.SerializationException("A project file can't hold " + typeName);
+        }
+    }
 }

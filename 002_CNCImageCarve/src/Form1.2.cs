@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
@@ -513,7 +514,7 @@ namespace CNCImageCarve
                         if (calc < 0)
                             calc = (radSq);
 
-                        bool inEllipse = ((absolutex * absolutex) / bitRadXSq) + ((absolutey * absolutey) / bitRadYSq) < 1;
+                        bool inEllipse = (absolutex * absolutex) + (absolutey * absolutey) < 1;
 
                         // For a sphere the offset is (1 - sqrt(1 - r²)) * radius, with r
                         // normalised to the radius. At r = 0.6 this gives (1 - 0.8) * radius = 0.2
@@ -531,7 +532,7 @@ namespace CNCImageCarve
                     for (int x = -bitRadiusX; x <= bitRadiusX; x++)
                     {
                         float absolutex = (float)x / (float)bitRadiusX;
-                        bool inEllipse = ((absolutex * absolutex) / bitRadXSq) + ((absolutey * absolutey) / bitRadYSq) < 1;
+                        bool inEllipse = (absolutex * absolutex) + (absolutey * absolutey) < 1;
                         bitShapeOffsets[x + bitRadiusX, y + bitRadiusY] = inEllipse ? 0 : -1;
                     }
                 }
@@ -556,7 +557,7 @@ namespace CNCImageCarve
                         float newLen = (len / mult) * radius;
                         newLen = newLen < 0 ? (radius) : newLen;
 
-                        bool inEllipse = ((absolutex * absolutex) / bitRadXSq) + ((absolutey * absolutey) / bitRadYSq) < 1;
+                        bool inEllipse = (absolutex * absolutex) + (absolutey * absolutey) < 1;
                         newLen = inEllipse ? newLen : -1;
                         bitShapeOffsets[x + bitRadiusX, y + bitRadiusY] = newLen;
                     }
@@ -828,11 +829,11 @@ namespace CNCImageCarve
 
             if (currentSettings.postProcessor != 1)
             {
-                sb.AppendLine("(Carving Dimensions: " + currentSettings.carveDepth.ToString() + "x" + currentSettings.workWidth.ToString() + "x" + currentSettings.workHeight.ToString() + ")");
-                sb.AppendLine("(Carving Depth: " + currentSettings.carveDepth.ToString() + ")");
+                sb.AppendLine("(Carving Dimensions: " + currentSettings.carveDepth.ToString(CultureInfo.InvariantCulture) + "x" + currentSettings.workWidth.ToString(CultureInfo.InvariantCulture) + "x" + currentSettings.workHeight.ToString(CultureInfo.InvariantCulture) + ")");
+                sb.AppendLine("(Carving Depth: " + currentSettings.carveDepth.ToString(CultureInfo.InvariantCulture) + ")");
                 sb.AppendLine("(Carve Direction: " + (currentSettings.cutAxis == 0 ? "X Axis" : "Y Axis") + ")");
-                sb.AppendLine("(Bit: " + bit.bitType + " " + bit.diameter.ToString("0.###") + " speed: " + bit.feedSpeed.ToString("0.##") + ")");
-                sb.AppendLine("(Bit Stepover: " + bit.passOverlap.ToString("0.#####") + ")");
+                sb.AppendLine("(Bit: " + bit.bitType + " " + bit.diameter.ToString("0.###", CultureInfo.InvariantCulture) + " speed: " + bit.feedSpeed.ToString("0.##", CultureInfo.InvariantCulture) + ")");
+                sb.AppendLine("(Bit Stepover: " + bit.passOverlap.ToString("0.#####", CultureInfo.InvariantCulture) + ")");
 
                 sb.AppendLine("G00 (rapids)");
                 if (bit.units == Units.Inch)
@@ -855,8 +856,8 @@ namespace CNCImageCarve
                 else
                     sb.AppendLine("M4 (turn on spindle CCW)"); //m4 is CCW
             }
-            sb.AppendLine("G00 Z" + rapidsHeight);
-            sb.AppendLine("G00 X0 Y0 Z" + rapidsHeight + " (rapids to a bit above home)");
+            sb.AppendLine("G00 Z" + rapidsHeight.ToString(CultureInfo.InvariantCulture));
+            sb.AppendLine("G00 X0 Y0 Z" + rapidsHeight.ToString(CultureInfo.InvariantCulture) + " (rapids to a bit above home)");
 
             lineCount = stepsToCode.Count;
             // With no license, or a trial license, output stops after trialMax steps.
@@ -871,7 +872,7 @@ namespace CNCImageCarve
                     // The feed rate line is written when the step index reaches firstPassLength.
                     if (i == firstPassLength)
                     {
-                        sb.AppendLine("F" + bit.feedSpeed);
+                        sb.AppendLine("F" + bit.feedSpeed.ToString(CultureInfo.InvariantCulture));
                     }
                 }
                 float argX = stepsToCode[i].X;
@@ -887,9 +888,9 @@ namespace CNCImageCarve
                 }
                 // A nonzero cutAxis swaps X and Y in the output.
                 if (currentSettings.cutAxis == 0)
-                    sb.AppendLine(stepsToCode[i].preCode + " X" + argX.ToString("0.00000") + " Y" + argY.ToString("0.00000") + " Z" + argZ.ToString("0.00000"));
+                    sb.AppendLine(stepsToCode[i].preCode + " X" + argX.ToString("0.00000", CultureInfo.InvariantCulture) + " Y" + argY.ToString("0.00000", CultureInfo.InvariantCulture) + " Z" + argZ.ToString("0.00000", CultureInfo.InvariantCulture));
                 else
-                    sb.AppendLine(stepsToCode[i].preCode + " X" + argY.ToString("0.00000") + " Y" + argX.ToString("0.00000") + " Z" + argZ.ToString("0.00000"));
+                    sb.AppendLine(stepsToCode[i].preCode + " X" + argY.ToString("0.00000", CultureInfo.InvariantCulture) + " Y" + argX.ToString("0.00000", CultureInfo.InvariantCulture) + " Z" + argZ.ToString("0.00000", CultureInfo.InvariantCulture));
 
                 if (stopProcessing)
                 {
@@ -959,7 +960,7 @@ namespace CNCImageCarve
 
         /// <summary>
         /// Drops interior points that lie on a straight line with their neighbours, meaning the
-        /// A-&gt;B and B-&gt;C directions give |dot| &gt; 0.999999. Points with canOptimize false
+        /// A-&gt;B and B-&gt;C directions give dot &gt; 0.999999. Points with canOptimize false
         /// are always kept. With fewer than 2 steps the same list instance is returned.
         /// </summary>
         private List<Step> optimizeSteps(ref List<Step> stepsToOptimize)
@@ -977,9 +978,8 @@ namespace CNCImageCarve
 
                 float angleOrSomething = Vector3.Dot(Vector3.Normalize(B - A), Vector3.Normalize(C - B));//angle between A->B and B->C
 
-                // Because of Math.Abs, a point where the path turns back exactly on itself also
-                // counts as straight and is dropped.
-                if (Math.Abs(angleOrSomething) <= 0.999999f || !stepsToOptimize[i].canOptimize)
+                // A point where the path turns back on itself is kept, since the cut must reach it.
+                if (angleOrSomething <= 0.999999f || !stepsToOptimize[i].canOptimize)
                 {
                     // Re-adds the previous point when it was dropped, so the kept segment starts
                     // where the straight run ended. The check compares references.
@@ -1027,6 +1027,7 @@ namespace CNCImageCarve
             
             Form BitBox = new BitManager(ref carveBit);
             BitBox.ShowDialog(this);
+            BitBox.Dispose();
             IsSaved = false;
         }
     }

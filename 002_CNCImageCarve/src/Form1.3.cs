@@ -84,6 +84,7 @@ namespace CNCImageCarve
             pickingBit = 1;
             Form diagForm = new BitManager(ref hogBit);
             diagForm.ShowDialog(this);
+            diagForm.Dispose();
 
             IsSaved = false;
         }
@@ -210,7 +211,7 @@ namespace CNCImageCarve
             {
                 if (currentSettings.postProcessor == PostProcessor.PCNC_Auto)
                 {
-                    tmpStr = tmpStr.Remove(0, tmpStr.ToString().IndexOf(System.Environment.NewLine) + 1);
+                    tmpStr = tmpStr.Remove(0, tmpStr.ToString().IndexOf(System.Environment.NewLine) + System.Environment.NewLine.Length);
                 }
                 if (currentSettings.postProcessor != PostProcessor.PCNC_Auto)
                 {
@@ -228,11 +229,13 @@ namespace CNCImageCarve
                 {
                     tmpStr.Append("(Profile Pass)\n");
                 }
+                // The first line is dropped from a copy, so profileString stays whole for the next save.
+                StringBuilder profileCopy = new StringBuilder(profileString.ToString());
                 if (currentSettings.postProcessor == PostProcessor.PCNC_Auto)
                 {
-                    profileString = profileString.Remove(0, profileString.ToString().IndexOf(System.Environment.NewLine) + 1);
+                    profileCopy = profileCopy.Remove(0, profileCopy.ToString().IndexOf(System.Environment.NewLine) + System.Environment.NewLine.Length);
                 }
-                tmpStr.Append(profileString.ToString());
+                tmpStr.Append(profileCopy.ToString());
             }
 
             if (postProcessor.SelectedIndex != 1)
@@ -259,10 +262,12 @@ namespace CNCImageCarve
 
                         tmpStr2.AppendLine("M5 (turn off spindle)");
                         tmpStr2.AppendLine("M30 (end of program)");
-                        System.IO.StreamWriter file = new System.IO.StreamWriter(fnhog);
-                        file.Write(tmpStr2);
+                        using (System.IO.StreamWriter file = new System.IO.StreamWriter(fnhog))
+                        {
+                            file.Write(tmpStr2);
 
-                        file.Close();
+                            file.Close();
+                        }
                     }
                     catch (Exception ex)
                     {
@@ -278,10 +283,12 @@ namespace CNCImageCarve
 
                         tmpStr3.AppendLine("M5 (turn off spindle)");
                         tmpStr3.AppendLine("M30 (end of program)");
-                        System.IO.StreamWriter file = new System.IO.StreamWriter(fn2);
-                        file.Write(tmpStr3);
+                        using (System.IO.StreamWriter file = new System.IO.StreamWriter(fn2))
+                        {
+                            file.Write(tmpStr3);
 
-                        file.Close();
+                            file.Close();
+                        }
                     }
                     catch (Exception ex)
                     {
@@ -300,10 +307,12 @@ namespace CNCImageCarve
             {
                 try
                 {
-                    System.IO.StreamWriter file = new System.IO.StreamWriter(saveFileDialog.FileName);
-                    file.Write(text);
-                    // Close the file
-                    file.Close();
+                    using (System.IO.StreamWriter file = new System.IO.StreamWriter(saveFileDialog.FileName))
+                    {
+                        file.Write(text);
+                        // Close the file
+                        file.Close();
+                    }
                     return saveFileDialog.FileName;
                 }
                 catch (Exception ex)
@@ -341,14 +350,18 @@ namespace CNCImageCarve
             }
             ProjectData pd = gatherProjectData(true);
 
-            System.IO.FileStream fs = new System.IO.FileStream(filename, System.IO.FileMode.Create);
+            // The project is serialized in memory first, so a failure leaves the file as it was.
+            System.IO.MemoryStream ms = new System.IO.MemoryStream();
             System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
             formatter.AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple;
+            bool saved = false;
 
             try
             {
-                formatter.Serialize(fs, pd);
+                formatter.Serialize(ms, pd);
+                System.IO.File.WriteAllBytes(filename, ms.ToArray());
                 IsSaved = true;
+                saved = true;
             }
             catch (Exception ex)
             {
@@ -356,10 +369,10 @@ namespace CNCImageCarve
             }
             finally
             {
-                fs.Close();
+                ms.Close();
             }
             UIUpdate(progressText, "");
-            return true;
+            return saved;
         }
 
         private void loadProject()
@@ -375,12 +388,14 @@ namespace CNCImageCarve
         }
 
         private void loadProject(string fn) {
-            System.IO.FileStream fs = new System.IO.FileStream(fn, System.IO.FileMode.Open);
+            System.IO.FileStream fs = null;
             System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
             formatter.AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple;
+            formatter.Binder = new ProjectDataBinder();
 
             try
             {
+                fs = new System.IO.FileStream(fn, System.IO.FileMode.Open);
                 ProjectData pd = (ProjectData)formatter.Deserialize(fs);
                 loadProjectData(pd);
                 IntPtr h = this.Handle;
@@ -398,7 +413,7 @@ namespace CNCImageCarve
             }
             finally
             {
-                fs.Close();
+                if (fs != null) { fs.Close(); }
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
@@ -120,7 +121,7 @@ namespace CNCImageCarve
             // The feed rate rides on the first step's preCode, and an empty step list is left
             // without it.
             if (outlineSteps.Count > 0)
-                outlineSteps[0].preCode = "F" + currentSettings.profileBit.feedSpeed.ToString();
+                outlineSteps[0].preCode = "F" + currentSettings.profileBit.feedSpeed.ToString(CultureInfo.InvariantCulture);
             
 			profileString = generateGCode(ref outlineSteps, profileBit, false, 0, ref feedrate);
             
@@ -226,8 +227,8 @@ namespace CNCImageCarve
                     int ey = height - (int)((outlinePoints[i][j].Y * 0.001f / currentSettings.workHeight) * height);
                     graph.DrawLine(pen, new Point(sx, sy), new Point(ex, ey));
                 }
-                graph.DrawLine(pen, new Point((int)outlinePoints[i][outlinePoints[i].Count - 1].X, (int)outlinePoints[i][outlinePoints[i].Count - 1].Y),
-                    new Point((int)outlinePoints[i][0].X, (int)outlinePoints[i][0].Y));
+                graph.DrawLine(pen, new Point((int)((outlinePoints[i][outlinePoints[i].Count - 1].X * 0.001f / currentSettings.workWidth) * width), height - (int)((outlinePoints[i][outlinePoints[i].Count - 1].Y * 0.001f / currentSettings.workHeight) * height)),
+                    new Point((int)((outlinePoints[i][0].X * 0.001f / currentSettings.workWidth) * width), height - (int)((outlinePoints[i][0].Y * 0.001f / currentSettings.workHeight) * height)));
 
                 // Loops with more than 10 points get a 5x5 box at the start point and a black 3x3
                 // box at the end point.
@@ -239,10 +240,13 @@ namespace CNCImageCarve
 
                     dx = (int)((outlinePoints[i][outlinePoints[i].Count - 1].X * 0.001f / currentSettings.workWidth) * width);
                     dy = height - (int)((outlinePoints[i][outlinePoints[i].Count - 1].Y * 0.001f / currentSettings.workHeight) * height);
-                    graph.DrawRectangle(new Pen(Color.Black), new Rectangle(dx, dy, 3, 3));
+                    graph.DrawRectangle(Pens.Black, new Rectangle(dx, dy, 3, 3));
                 }
+                pen.Dispose();
             }
             outlinePolyImage.Save("polygons.png");
+            graph.Dispose();
+            outlinePolyImage.Dispose();
         }
 
         private void connectOutlines()
@@ -446,10 +450,10 @@ namespace CNCImageCarve
                     if(liftTool == true && needRaise == false) //we need a tab but we havent raised/lowered yet
                     {
                     	// tabHeight is used both as the raise in Z and as the tab's length along
-                    	// the path. When this segment is longer than that, the whole tab is
-                    	// emitted here: down point, raise, move tabHeight along the segment, then
-                    	// lower.
-                    	if(sectionDist > tabHeight) //this segment is longer than our tab - we need to start ramping up in this section
+                    	// the path. When the rest of this segment past the tab's start is longer
+                    	// than that, the whole tab is emitted here: down point, raise, move
+                    	// tabHeight along the segment, then lower.
+                    	if(tabWidth - realTabDistance > tabHeight) //the rest of this segment is longer than our tab - we need to start ramping up in this section
                     	{
                     		Vector3 snapDirection = Vector3.Normalize(newPoint - oldP);	//direction we are stepping
                     		
@@ -799,10 +803,14 @@ namespace CNCImageCarve
                 // exit.
                 bgThread = new Thread(() => { findAlphaOutlines(); });
                 bgThread.IsBackground = true;
+                // Set before the thread starts, so a second click already finds it busy.
+                isProcessing = true;
                 bgThread.Start();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                isProcessing = false;
+                MessageBox.Show("Uh oh, looks like something went wrong when generating the profile:\n" + ex.Message);
             }
            
         }
@@ -814,6 +822,7 @@ namespace CNCImageCarve
             pickingBit = 2;
             Form f = new BitManager(ref profileBit);
             f.ShowDialog(this);
+            f.Dispose();
             IsSaved = false;
         }
 
@@ -930,6 +939,7 @@ namespace CNCImageCarve
             pickingBit = 3;
             Form f = new BitManager(ref halftoneBit);
             f.ShowDialog(this);
+            f.Dispose();
             IsSaved = false;
             // The dot size may never exceed the bit diameter, so the value is lowered before the
             // maximum is reduced.
@@ -944,6 +954,11 @@ namespace CNCImageCarve
         {
             // seperate method to generate halftone cuts without producing any image to save time and memory
 
+            if (isProcessing == true)
+            {
+                MessageBox.Show("Please wait to generate halftone until the current generating is done");
+                return;
+            }
             if (pictureBox1.Image == null)
             {
                 MessageBox.Show("Please load an image before generating a halftone.");
@@ -963,13 +978,15 @@ namespace CNCImageCarve
 
                 bgThread = new Thread(() => { generateHalftone(); });
                 bgThread.IsBackground = true;
+                // Set before the thread starts, so a second click already finds it busy.
+                isProcessing = true;
                 bgThread.Start();
             }
             catch (OutOfMemoryException)
             {
                 xnaViewer1.ClearRenderData();
-                carveString.Clear();
-                hogString.Clear();
+                if (carveString != null) { carveString.Clear(); }
+                if (hogString != null) { hogString.Clear(); }
                 isProcessing = false;
                 xnaViewer1.blockDraw = false;
                 MessageBox.Show("Your selected settings require more memory to process than is available. Please either reduce the size of your carving, or increase the diameter of your bit and try again.", "Out of Memory", MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -982,11 +999,12 @@ namespace CNCImageCarve
 
         private void generateHalftone()
         {
-            // Only ballnose or V-carve bits are accepted. A missing bit or an endmill stops here,
-            // before isProcessing is set.
+            // Only ballnose or V-carve bits are accepted. A missing bit or an endmill stops here and
+            // clears isProcessing. The message has no owner, as this runs on the background thread.
             if (currentSettings.halftoneBit == null || currentSettings.halftoneBit.bitType == BitType.EndMill)
             {
-                MessageBox.Show(this, "Halftone requires you to use either a Ballnose or V-Carve bit, please select one of these two types instead of an Endmill");
+                isProcessing = false;
+                MessageBox.Show("Halftone requires you to use either a Ballnose or V-Carve bit, please select one of these two types instead of an Endmill");
                 return;
             }
             isProcessing = true;

@@ -61,7 +61,8 @@ namespace CNCImageCarve
                 }
             }
 
-            totalHeight = totalHeight / (width * height);
+            // Divided by the number of pixels summed, which the clamping above may have cut.
+            totalHeight = totalHeight / ((endX - startX + 1) * (endY - startY + 1));
 
             return totalHeight;
         }

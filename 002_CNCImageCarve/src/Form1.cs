@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
@@ -229,7 +230,7 @@ namespace CNCImageCarve
             {
                 AutoUpdaterDotNET.AutoUpdater.LetUserSelectRemindLater = true;
                 // An updater failure is reported but does not stop startup.
-                AutoUpdaterDotNET.AutoUpdater.Start("http://updates.example/cncCarver_AppCast.xml");
+                AutoUpdaterDotNET.AutoUpdater.Start("https://updates.example/cncCarver_AppCast.xml");
             }
             catch (Exception e)
             {
@@ -399,13 +400,15 @@ namespace CNCImageCarve
         }
         private void loadImage(string fn)
         {
-            Stream stream = File.OpenRead(fn);
-            Bitmap temp = new Bitmap(stream);
-            // The copy lets the stream be closed: a Bitmap built on a stream needs that stream to
-            // stay open for its lifetime.
-            Image temp2 = new Bitmap(temp);
-            pictureBox1.Image = temp2;
-            stream.Close();
+            using (Stream stream = File.OpenRead(fn))
+            using (Bitmap temp = new Bitmap(stream))
+            {
+                // The copy lets the stream be closed: a Bitmap built on a stream needs that stream to
+                // stay open for its lifetime.
+                Image temp2 = new Bitmap(temp);
+                pictureBox1.Image = temp2;
+                stream.Close();
+            }
             width = pictureBox1.Image.Width;
             height = pictureBox1.Image.Height;
         }
@@ -460,8 +463,8 @@ namespace CNCImageCarve
             catch (OutOfMemoryException)
             {
                 xnaViewer1.ClearRenderData();
-                carveString.Clear();
-                hogString.Clear();
+                if (carveString != null) { carveString.Clear(); }
+                if (hogString != null) { hogString.Clear(); }
                 isProcessing = false;
                 xnaViewer1.blockDraw = false;
                 MessageBox.Show("Your selected settings require more memory to process than is available. Please either reduce the size of your carving, or increase the diameter of your bit and try again.", "Out of Memory", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -651,7 +654,7 @@ namespace CNCImageCarve
                 {
                     // The feed rate is prefixed to the first hog step, and canOptimize is cleared
                     // on that step so the optimizer keeps it.
-                    hogSteps.First().preCode = "F" + currentSettings.hogBit.feedSpeed.ToString() + "\n" + hogSteps.First().preCode;
+                    hogSteps.First().preCode = "F" + currentSettings.hogBit.feedSpeed.ToString(CultureInfo.InvariantCulture) + "\n" + hogSteps.First().preCode;
                     hogSteps.First().canOptimize = false;
                 }
 
@@ -685,8 +688,8 @@ namespace CNCImageCarve
                 // Add Custom GCode for first Carve line
                 if (carveSteps.Count > firstPassLength)
                 {
-                    carveSteps.First().preCode = "F" + currentSettings.carveBit.feedSpeed * 0.5f + "\n" + carveSteps.First().preCode;
-                    carveSteps[firstPassLength].preCode = "F" + currentSettings.carveBit.feedSpeed + "\n" + carveSteps[firstPassLength].preCode;
+                    carveSteps.First().preCode = "F" + (currentSettings.carveBit.feedSpeed * 0.5f).ToString(CultureInfo.InvariantCulture) + "\n" + carveSteps.First().preCode;
+                    carveSteps[firstPassLength].preCode = "F" + currentSettings.carveBit.feedSpeed.ToString(CultureInfo.InvariantCulture) + "\n" + carveSteps[firstPassLength].preCode;
                     carveSteps[0].canOptimize = false;
                     carveSteps[firstPassLength].canOptimize = false;
                 }
@@ -753,8 +756,8 @@ namespace CNCImageCarve
             catch (OutOfMemoryException)
             {
                 xnaViewer1.ClearRenderData();
-                carveString.Clear();
-                hogString.Clear();
+                if (carveString != null) { carveString.Clear(); }
+                if (hogString != null) { hogString.Clear(); }
                 isProcessing = false;
                 xnaViewer1.blockDraw = false;
                 MessageBox.Show("Your selected settings require more memory to process than is available. Please either reduce the size of your carving, or increase the diameter of your bit and try again.", "Out of Memory", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -863,8 +866,8 @@ namespace CNCImageCarve
 
             // Convert Bitmap To Map each pixel to a hight value
             processBitmapToHeightArray(ref bitmap, width, height, ref imageHeights);
-            // Dispose temp bitmap
-            maxResize.Dispose();
+            // Dispose temp bitmap, unless it is the one handed back
+            if (bitmap != maxResize) { maxResize.Dispose(); }
 
             Thread.Sleep(100);
             if (returnBitmap)
@@ -891,10 +894,10 @@ namespace CNCImageCarve
                     // Invert j to flip image in memory
                     int jInv = height - j - 1;
                     int pos = j * width * 4 + i * 4;
-                    // Each pixel is read as four bytes, with rows taken as width*4 bytes apart,
-                    // and the first three bytes are weighted 0.30/0.59/0.11 into a 0..255
-                    // brightness.
-                    float pixelValue = pixelValueHolder[pos] * 0.300F + pixelValueHolder[pos + 1] * 0.590F + pixelValueHolder[pos + 2] * 0.110F;
+                    // Each pixel is read as four bytes, blue, green, red and alpha, with rows taken
+                    // as width*4 bytes apart, and red, green and blue are weighted 0.30/0.59/0.11
+                    // into a 0..255 brightness.
+                    float pixelValue = pixelValueHolder[pos] * 0.110F + pixelValueHolder[pos + 1] * 0.590F + pixelValueHolder[pos + 2] * 0.300F;
                     // Brightness maps linearly onto depth: 255 gives 0 and 0 gives -carveDepth, so
                     // with carveDepth 0.5 a value of 127.5 becomes -0.25.
                     heights[i, jInv] = -((float)(255 - pixelValue) / 255.0f) * currentSettings.carveDepth;
@@ -933,7 +936,7 @@ namespace CNCImageCarve
                 for (int c = xmin; c <= xmax; c++)
                 {
                     var xcontrib = (c - x);
-                    var inside = xcontrib * xcontrib / bitRadXSq + ycontrib * ycontrib / bitRadYSq < 1;
+                    var inside = (float)(xcontrib * xcontrib) / bitRadXSq + (float)(ycontrib * ycontrib) / bitRadYSq < 1;
                     if (inside)
                     {
                         // Only a lower z is written, so each cell keeps the deepest cut of every

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using CNCHelper;
@@ -77,25 +78,25 @@ namespace CNCImageCarve
 
                 if (findex >= 0)
                 {
-                    feedRate = double.Parse(getNumString(inputLine, findex));
+                    feedRate = double.Parse(getNumString(inputLine, findex), CultureInfo.InvariantCulture);
                     if (conv)
                     {
                         // The feed rate is scaled by the same 25.4 mm per inch factor, so X1.5
                         // becomes 38.1.
                         feedRate *= 25.4;
                     }
-                    keyValues.Add(findex, "F" + feedRate.ToString("0.####") + " ");
+                    keyValues.Add(findex, "F" + feedRate.ToString("0.####", CultureInfo.InvariantCulture) + " ");
                 }
 
                 if (xindex >= 0)
                 {
-                    x = double.Parse(getNumString(inputLine, xindex));
+                    x = double.Parse(getNumString(inputLine, xindex), CultureInfo.InvariantCulture);
                     if (conv)
                     {
                         x *= 25.4;
                     }
                     // Prints at most four decimals without trailing zeros, so 2.0 prints as "2".
-                    keyValues.Add(xindex, "X" + x.ToString("0.####") + " ");
+                    keyValues.Add(xindex, "X" + x.ToString("0.####", CultureInfo.InvariantCulture) + " ");
                     if (x < min.X)
                     {
                         min.X = (float)x;
@@ -108,12 +109,12 @@ namespace CNCImageCarve
 
                 if (yindex >= 0)
                 {
-                    y = double.Parse(getNumString(inputLine, yindex));
+                    y = double.Parse(getNumString(inputLine, yindex), CultureInfo.InvariantCulture);
                     if (conv)
                     {
                         y *= 25.4;
                     }
-                    keyValues.Add(yindex, "Y" + y.ToString("0.####") + " ");
+                    keyValues.Add(yindex, "Y" + y.ToString("0.####", CultureInfo.InvariantCulture) + " ");
                     if (y < min.Y)
                     {
                         min.Y = (float)y;
@@ -126,12 +127,12 @@ namespace CNCImageCarve
 
                 if (zindex >= 0)
                 {
-                    z = double.Parse(getNumString(inputLine, zindex));
+                    z = double.Parse(getNumString(inputLine, zindex), CultureInfo.InvariantCulture);
                     if (conv)
                     {
                         z *= 25.4;
                     }
-                    keyValues.Add(zindex, "Z" + z.ToString("0.####") + " ");
+                    keyValues.Add(zindex, "Z" + z.ToString("0.####", CultureInfo.InvariantCulture) + " ");
                     if (z < min.Z)
                     {
                         min.Z = (float)z;
@@ -157,7 +158,7 @@ namespace CNCImageCarve
 
             // The header line reads "' minX maxX minY maxY minZ maxZ 1 count". The count is
             // numLines + 1 so it includes the header itself: 10 kept lines give 11.
-            output.Insert(0, "' " + min.X + " " + max.X + " " + min.Y + " " + max.Y + " " + min.Z + " " + max.Z + " 1 " + (numLines + 1) + Environment.NewLine);
+            output.Insert(0, string.Format(CultureInfo.InvariantCulture, "' {0} {1} {2} {3} {4} {5} 1 ", min.X, max.X, min.Y, max.Y, min.Z, max.Z) + (numLines + 1) + Environment.NewLine);
 
             return output.ToString();
         }

@@ -159,6 +159,8 @@ namespace Controls
                 headerColor = value;
 
                 // Refresh pens and stuff
+                headerBrush.Dispose();
+                outlinePen.Dispose();
                 headerBrush = new SolidBrush(headerColor);
                 outlinePen = new Pen(headerColor);
 
@@ -213,6 +215,22 @@ namespace Controls
 
             // Call base
             base.OnPaint(e);
+        }
+
+        /// <summary>
+        /// Release the pens and brushes with the panel
+        /// </summary>
+        /// <param name="disposing">True when called from Dispose</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                textBrush.Dispose();
+                headerBrush.Dispose();
+                arrowBrush.Dispose();
+                outlinePen.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

@@ -67,6 +67,41 @@ namespace CNCImageCarve.Tests
         }
 
         [Theory]
+        [InlineData(BitType.EndMill)]
+        [InlineData(BitType.BallNose)]
+        [InlineData(BitType.VCarve90)]
+        public void BitShapeCoversOnlyTheCircle(BitType type)
+        {
+            Form1 f = With(new ProjectData());
+            Radius(f, 4);
+            R.Set(f, "radius", 0.1f);
+            R.Call(f, "calculateBitShape", type);
+            float[,] shape = C<float[,]>(f, "bitShapeOffsets");
+            Assert.Equal(0f, shape[4, 4]);
+            Assert.True(shape[2, 2] >= 0);      // 2, 2 from the centre: inside
+            Assert.Equal(-1f, shape[1, 1]);     // 3, 3 from the centre: outside
+        }
+
+        [Fact]
+        public void HogCircleCutsOnlyInsideTheBitsRadius()
+        {
+            Form1 f = With(new ProjectData { workWidth = 9, workHeight = 9 }, 9, 9);
+            Radius(f, 4);
+            float[,] hog = new float[9, 9];
+            R.Call(f, "fillHogCircle", 4f, 4f, -1f, hog);
+            Assert.Equal(-1f, hog[2, 2]);
+            Assert.Equal(0f, hog[1, 1]);
+        }
+
+        [Fact]
+        public void ImageAlreadyAtTheGridSizeIsHandedBackWhole()
+        {
+            Form1 f = With(new ProjectData { workWidth = 2, workHeight = 2, carveDpi = 50, carveDepth = 0.5f, carveBit = new BitData { passOverlap = 0.02f } });
+            R.Set(f, "carveImage", new Bitmap(100, 300));
+            Assert.Equal(new Size(100, 300), ((Bitmap)R.Call(f, "processImage", true)).Size);
+        }
+
+        [Theory]
         [InlineData(0.25f, 0.1f, 7)]    // radius 0.1375 at 50 px/in = 6.875
         [InlineData(0.5f, 0f, 12)]      // 12.5 rounds to even
         [InlineData(0.01f, 0f, 1)]      // never below one pixel
@@ -116,6 +151,7 @@ namespace CNCImageCarve.Tests
         [Theory]
         [InlineData(2f, "1,0.5 1,0.6")]   // loop length 3 holds one 2 spacing: spacing 1.5
         [InlineData(1f, "1,0 1,0.1")]
+        [InlineData(0.95f, "0.95,0 1,0 0.05,1 0,1")]   // too little of the segment left for the tab
         [InlineData(0f, "")]
         public void TabsAreRaisedAlongTheLoop(float tabDistance, string raised)
         {

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using CNCHelper;
 using Xunit;
@@ -119,6 +121,36 @@ namespace CNCImageCarve.Tests
             Assert.Equal(main, File.ReadAllText(fn));
             Func<string, string> text = n => File.Exists(Path.Combine(Dir, n)) ? File.ReadAllText(Path.Combine(Dir, n)) : null;
             Assert.Equal(new[] { hog, prof }, new[] { text("o_hog.nc"), text("o_profile.nc") });
+        }
+
+        [Fact]
+        public void SavingInOneFileAgainKeepsTheWholeProfile()
+        {
+            Form1 f = Generated(true, "G00 Z6.35\nG01 X1 Y1 Z-1\n", true, 1);
+            R.Set(f, "profileString", new StringBuilder("G00 Z6.35\nG01 X2 Y2 Z-1\n"));
+            foreach (string fn in new[] { "a.nc", "b.nc" })
+                Ui.Answer(() => Click(f, "saveGCode"), "OK", "Hog, carve and profile in one file", "No", Path.Combine(Dir, fn));
+            Assert.Equal("G00 Z6.35\nG01 X2 Y2 Z-1\n", C<StringBuilder>(f, "profileString").ToString());
+            Assert.EndsWith("G01 X1 Y1 Z-1 \nG01 X2 Y2 Z-1 \n", File.ReadAllText(Path.Combine(Dir, "b.nc")));
+        }
+
+        [Fact]
+        public void CommaLocaleStillWritesAndReadsDots()
+        {
+            Form1 f = Open();
+            CultureInfo old = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                int n;
+                string[] code = Code(f, Settings(), new List<Step> { new Step(1.5f, 0.25f, -0.1f) { preCode = "G01" } }, 1000, out n);
+                Assert.Equal("(Carving Dimensions: 0.25x2x1)", code[0]);
+                Assert.Equal("G01 X1.50000 Y0.25000 Z-0.10000", code[code.Length - 2]);
+                ProjectData pd = Settings();
+                pd.carveBit.units = Units.Millimeter;
+                Assert.Equal("' 0 1.5 -0.5 0 -0.1 0 1 2\nG01 X1.5 Y-0.5 Z-0.1 \n", new ppICarver().Process(pd, "G01 X1.5 Y-0.5 Z-0.1\n"));
+            }
+            finally { Thread.CurrentThread.CurrentCulture = old; }
         }
 
         [Fact]

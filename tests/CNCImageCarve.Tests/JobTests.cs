@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -46,6 +47,27 @@ namespace CNCImageCarve.Tests
             Assert.Equal("Hog: 0.5in EndMill", C<Button>(f, "selectHog").Text);
             Assert.Equal(new Size(30, 15), Pic(f).Size);
             Assert.True(File.Exists(Path.Combine(Dir, "image.png")));
+        }
+
+        [Serializable]
+        public class Stranger : ISerializable
+        {
+            public static bool Built;
+            public Stranger() { }
+            protected Stranger(SerializationInfo info, StreamingContext context) { Built = true; }
+            public void GetObjectData(SerializationInfo info, StreamingContext context) { }
+        }
+
+        [Fact]
+        public void OpeningAProjectBuildsOnlyProjectTypesAndReportsAMissingFile()
+        {
+            Form1 f = Open();
+            string path = Path.Combine(Dir, "other.cnc");
+            using (FileStream fs = File.Create(path)) new BinaryFormatter().Serialize(fs, new Stranger());
+            Stranger.Built = false;
+            Assert.StartsWith("Failed to load.", Assert.Single(Ui.Answer(() => R.Call(f, "loadProject", path), "OK")));
+            Assert.False(Stranger.Built);
+            Assert.StartsWith("Failed to load.", Assert.Single(Ui.Answer(() => R.Call(f, "loadProject", Path.Combine(Dir, "gone.cnc")), "OK")));
         }
 
         [Fact]
@@ -307,6 +329,11 @@ namespace CNCImageCarve.Tests
             List<string> seen = Ui.Answer(f.Close, "Cancel");
             Assert.StartsWith("This project has not been saved since your last change.", Assert.Single(seen));
             Assert.False(f.IsDisposed);
+            Assert.True(f.Visible);
+            // Yes, but the project can't be written: the window stays.
+            R.Set(f, "filename", Path.Combine(Dir, "missing", "p.cnc"));
+            seen = Ui.Answer(f.Close, "Yes", "OK");
+            Assert.StartsWith("Failed to save.", seen[1]);
             Assert.True(f.Visible);
             Assert.Single(Ui.Answer(f.Close, "No"));
             Assert.False(f.Visible);

@@ -34,5 +34,31 @@ namespace CNCImageCarve.Tests
             Assert.Equal(0f, h[32, 40]);
             Assert.Equal(64 * 64 * 6, R.Get<Array>(v, "carveTop").Length);
         }
+
+        [Fact]
+        public void MillimetreBlockIsCarvedAtItsPixelsPerMillimetre()
+        {
+            XNAViewer v = new XNAViewer();
+            List<Step> path = new List<Step> { new Step(10, 25, -2), new Step(40, 25, -2) }, none = new List<Step>();
+            v.setPathLines(ref path, ref none);
+            v.previewCarving(new Vector3(50, 50, 5), 2, 2, Units.Millimeter, 20, BitType.EndMill, BitType.EndMill);
+            float[,] h = R.Get<float[,]>(v, "carveHeights");
+            Assert.Equal(39, h.GetLength(0));   // 50 mm at 20 px/in
+            Assert.Equal(-2f, h[19, 19], 4);
+        }
+
+        [Fact]
+        public void RecentringARotatedViewKeepsItsCentre()
+        {
+            XNAViewer v = new XNAViewer();
+            v.rotationMatrix = Matrix.CreateRotationZ(1.57f) * Matrix.CreateScale(-1, 1, 1);
+            List<Step> square = new List<Step> { new Step(0, 0, 0), new Step(2, 0, 0), new Step(2, 1, 0), new Step(0, 1, 0) };
+            v.setProfilePathLines(ref square);
+            OrbitCamera cam = R.Get<OrbitCamera>(v, "camera");
+            Vector3 first = cam.LookAt;
+            v.recenterView();
+            Assert.Equal(first.X, cam.LookAt.X, 4);
+            Assert.Equal(first.Y, cam.LookAt.Y, 4);
+        }
     }
 }

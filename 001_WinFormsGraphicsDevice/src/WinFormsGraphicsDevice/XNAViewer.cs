@@ -246,7 +246,7 @@ namespace WinFormsGraphicsDevice
 				mouseSpeed = 0.01f;
 				createRulerMM(dimensions);
 
-				carveResolution = res/25;
+				carveResolution = res/25.4f;
 			}
 	
 			
@@ -557,6 +557,10 @@ namespace WinFormsGraphicsDevice
 		
 		void centerView(Vector3 min, Vector3 max)
 		{
+			// The bounds are kept unrotated, so recenterView rotates them only once.
+			lastMin = min;
+			lastMax = max;
+
 			min = Vector3.Transform(min, rotationMatrix);
 			max = Vector3.Transform(max, rotationMatrix);
 			
@@ -572,9 +576,6 @@ namespace WinFormsGraphicsDevice
 			camera.Phi = 0;
 			
 			camera.LookAt = center;
-			
-			lastMin = min;
-			lastMax = max;
 
             if (RealtimeDraw == false)
             {
@@ -633,7 +634,7 @@ namespace WinFormsGraphicsDevice
 		
 		
 		public CNCMaterial material = new CNCMaterial();
-		public int carveResolution = 32;
+		public float carveResolution = 32;
 		VertexPositionColor[] axis;
 		
 		float[,] carveHeights;
