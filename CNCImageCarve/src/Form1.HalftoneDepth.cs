@@ -3,7 +3,6 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Linq;
 using System.Text;
-using System.Resources;
 using System.Windows.Forms;
 
 
@@ -23,15 +22,15 @@ namespace CNCImageCarve
 
             // The tool diameter in pixels, e.g. diameter 5 at 4 px per unit gives width 20, so
             // columns 190 to 210 around x = 200.
-            int width = (int)Math.Round(diameter * (currentSettings.image.Width/ currentSettings.workWidth));
-            int halfWidth = width / 2;
-            int height = (int)Math.Round(diameter * (currentSettings.image.Height/ currentSettings.workHeight));
-            int halfHeight = height / 2;
+            int dotWidth = (int)Math.Round(diameter * (currentSettings.image.Width/ currentSettings.workWidth));
+            int halfWidth = dotWidth / 2;
+            int dotHeight = (int)Math.Round(diameter * (currentSettings.image.Height/ currentSettings.workHeight));
+            int halfHeight = dotHeight / 2;
 
             int startY = y - halfHeight;
-            int endY = startY + height;
+            int endY = startY + dotHeight;
             int startX = x - halfWidth;
-            int endX = startX + width;
+            int endX = startX + dotWidth;
 
 
             // Clamping keeps the imageHeights indexes inside the image; the ends stop at Height-1
@@ -74,7 +73,7 @@ namespace CNCImageCarve
             maxSize = maxSize * .9f;
             // Treats the height as a circle area and turns it into a radius, keeping the sign:
             // 12.57 gives about 2.
-            height = ((float)Math.Sqrt((float)Math.Abs(height) / Math.PI)) *sign;
+            height = ((float)Math.Sqrt(Math.Abs(height) / Math.PI)) *sign;
             if (currentSettings.halftoneBit.bitType == CNCHelper.BitType.FlatEmbeddingBit)
             {
                 return (float)Math.Min(Math.Sqrt(maxSize - height), maxSize);

@@ -10,15 +10,12 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Threading;
-using System.Media;
 
 using CNCHelper;
 using ClipperLib;
 using Rhino.Licensing;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-
-using System.Diagnostics.Eventing.Reader;
 
 using Color = System.Drawing.Color;
 using Point = System.Drawing.Point;
@@ -117,13 +114,13 @@ namespace CNCImageCarve
             xnaViewer1.updateDraw();
 
 			//write the gcode file
-            int feedrate = 0;
+            int lineCount = 0;
             // The feed rate rides on the first step's preCode, and an empty step list is left
             // without it.
             if (outlineSteps.Count > 0)
                 outlineSteps[0].preCode = "F" + currentSettings.profileBit.feedSpeed.ToString(CultureInfo.InvariantCulture);
             
-			profileString = generateGCode(ref outlineSteps, profileBit, false, 0, ref feedrate);
+			profileString = generateGCode(ref outlineSteps, profileBit, false, 0, ref lineCount);
             
             UIUpdate(progressText, "");
 			isProcessing = false;
@@ -165,7 +162,7 @@ namespace CNCImageCarve
                     Vector3 step2 = new Vector3(stepsToOptimize[s1 + 1].X, stepsToOptimize[s1 + 1].Y, stepsToOptimize[s1 + 1].Z);
 	            	
 	            	//calculate the overall angle between the step direction and the next direction ( even though there is a step in between)
-                    float dot = (float)Math.Abs(Vector3.Dot(Vector3.Normalize(step1 - step0), Vector3.Normalize(step2 - step1)));
+                    float dot = Math.Abs(Vector3.Dot(Vector3.Normalize(step1 - step0), Vector3.Normalize(step2 - step1)));
 	            	
 	            	if (dot > 0.9999f)
 	            		continue; //this step is unneeded.  Both directions are equal so we clearly wont change direction between models
@@ -394,11 +391,11 @@ namespace CNCImageCarve
             beginStep.preCode = "G00";
             outlineSteps.Add(beginStep);
 
-            float xOffset = 0;
+            float raisedDistance = 0;
         	float tabHeight = currentSettings.tabSize;
         	// In mm mode the tab size setting is replaced by this fixed value.
         	if(isMM) tabHeight = 6.35f; //quarter inch in mm
-        	float tabWidth = 0;
+        	float distanceSinceTab = 0;
         	
         	bool liftTool = false;
 
@@ -437,12 +434,12 @@ namespace CNCImageCarve
                 	
                     if (liftTool == true)
                     {
-                    	xOffset += sectionDist;
+                    	raisedDistance += sectionDist;
                     }
                     else
                     {
-                    	tabWidth += sectionDist;
-                    	if(tabWidth > realTabDistance)
+                    	distanceSinceTab += sectionDist;
+                    	if(distanceSinceTab > realTabDistance)
                     	{
                     		liftTool = true;
                     	}
@@ -453,16 +450,16 @@ namespace CNCImageCarve
                     	// the path. When the rest of this segment past the tab's start is longer
                     	// than that, the whole tab is emitted here: down point, raise, move
                     	// tabHeight along the segment, then lower.
-                    	if(tabWidth - realTabDistance > tabHeight) //the rest of this segment is longer than our tab - we need to start ramping up in this section
+                    	if(distanceSinceTab - realTabDistance > tabHeight) //the rest of this segment is longer than our tab - we need to start ramping up in this section
                     	{
                     		Vector3 snapDirection = Vector3.Normalize(newPoint - oldP);	//direction we are stepping
                     		
                     		// The tab starts where the running distance crossed the spacing, which
-                    		// is (tabWidth - realTabDistance) back from newPoint along this
+                    		// is (distanceSinceTab - realTabDistance) back from newPoint along this
                     		// segment.
-                    		Vector3 upSnap = (newPoint - (snapDirection * (tabWidth - realTabDistance)))+(snapDirection*tabHeight);  //this is the endpoint for our raise step
+                    		Vector3 upSnap = (newPoint - (snapDirection * (distanceSinceTab - realTabDistance)))+(snapDirection*tabHeight);  //this is the endpoint for our raise step
                     		
-                    		Vector3 downSnap = (newPoint - (snapDirection * (tabWidth - realTabDistance)));  //this is the starting point for our lower step
+                    		Vector3 downSnap = (newPoint - (snapDirection * (distanceSinceTab - realTabDistance)));  //this is the starting point for our lower step
                     		
                     		Step tempStep = new Step(downSnap);
                     		tempStep.canOptimize = true;
@@ -485,9 +482,9 @@ namespace CNCImageCarve
                     		outlineSteps.Add(tempStep4);
                     		
                     		liftTool = false;
-                    		tabWidth = 0.0f;
+                    		distanceSinceTab = 0.0f;
                     		needRaise = false;
-                    		xOffset = 0.0f;
+                    		raisedDistance = 0.0f;
                     	}
                     	else
                     	{
@@ -496,7 +493,7 @@ namespace CNCImageCarve
                     		// height until enough distance has passed to lower again.
                     		Vector3 snapDirection = Vector3.Normalize(newPoint - oldP);	//direction we are stepping
                     		
-                    		Vector3 downSnap = (newPoint - (snapDirection * (tabWidth - realTabDistance)));  //this is the point for our lower step
+                    		Vector3 downSnap = (newPoint - (snapDirection * (distanceSinceTab - realTabDistance)));  //this is the point for our lower step
                     		
                     		Step tempStep = new Step(downSnap);
                     		tempStep.canOptimize = true;
@@ -514,14 +511,14 @@ namespace CNCImageCarve
                     }
                     else if(liftTool == true) //we were already in a tab, if this section needs us to remove then set the variables to terminate tabbing
                     {
-                    	// xOffset counts the distance travelled while raised. Once it reaches the
+                    	// raisedDistance counts the distance travelled while raised. Once it reaches the
                     	// tab length, the tool drops at the point where that length was reached,
-                    	// (xOffset - tabHeight) back from newPoint.
-                    	if(needRaise == true && xOffset >= tabHeight)
+                    	// (raisedDistance - tabHeight) back from newPoint.
+                    	if(needRaise == true && raisedDistance >= tabHeight)
                     	{
 	                    	Vector3 snapDirection = Vector3.Normalize(newPoint - oldP);	//direction we are stepping
 	                    		
-                    		Vector3 upSnap = newPoint - (snapDirection * (xOffset - tabHeight));  //this is the endpoint for our raise step
+                    		Vector3 upSnap = newPoint - (snapDirection * (raisedDistance - tabHeight));  //this is the endpoint for our raise step
                     		
                     		Step tempStep3 = new Step(upSnap.X, upSnap.Y, upSnap.Z+tabHeight);
                     		tempStep3.canOptimize = true;
@@ -534,8 +531,8 @@ namespace CNCImageCarve
                     		outlineSteps.Add(tempStep4);
                     		
                     		liftTool = false;
-                    		xOffset = 0.0f;
-                    		tabWidth = 0.0f;
+                    		raisedDistance = 0.0f;
+                    		distanceSinceTab = 0.0f;
                     		needRaise = false;
                     	}
                     }
@@ -582,11 +579,11 @@ namespace CNCImageCarve
                     // The offset assumes 4 bytes per pixel with alpha as the fourth byte, and rows
                     // exactly width*4 bytes apart. This holds for a 32-bit ARGB bitmap whose size
                     // matches the passed width and height.
-                    int p1 = (y * width * 4) + (x * 4); //4bytes per pixel
+                    int pos = (y * width * 4) + (x * 4); //4bytes per pixel
 
                     // True marks pixels whose alpha is at or below alphaCutoff, which are the
                     // parts cut away. Y is flipped so y = 0 is the bottom row of the picture.
-                    alpha[x,yp] = (bytes[p1 + 3] <= alphaCutoff) ? true : false;
+                    alpha[x,yp] = bytes[pos + 3] <= alphaCutoff;
                 }
             }
             bitmap.UnlockBits(data);
@@ -678,7 +675,7 @@ namespace CNCImageCarve
             if (wallData[x, y].tested == true) //we have already tested this point before
                 return;
 
-            c++;
+            tracedPointCount++;
             
             outlinePoints[outlinePoints.Count-1].Add(new IntPoint(x, y)); //set this point as ours
             wallData[x, y].tested = true;
@@ -921,7 +918,7 @@ namespace CNCImageCarve
 
         private void postProcessor_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (postProcessor.SelectedIndex == 1)
+            if (postProcessor.SelectedIndex == PostProcessor.PCNC_Auto)
             {
                 iCarverToolStripMenuItem.Visible = true;
             }
@@ -945,9 +942,9 @@ namespace CNCImageCarve
             // maximum is reduced.
             if ((float)maxDotSize.Value > halftoneBit.diameter)
             {
-                maxDotSize.Value = (decimal)(float)halftoneBit.diameter;
+                maxDotSize.Value = (decimal)halftoneBit.diameter;
             }
-            maxDotSize.Maximum = (decimal)(float)halftoneBit.diameter;
+            maxDotSize.Maximum = (decimal)halftoneBit.diameter;
         }
 
         private void button4_Click_1(object sender, EventArgs e)
@@ -1054,7 +1051,7 @@ namespace CNCImageCarve
                     moveStep.Y = yFin;
                     moveStep.Z = currentSettings.rapidsHeight;
 
-                    float avgHeight = getAverageHeight((float)xFin, (float)yFin, (float)currentSettings.maxDotSize);
+                    float avgHeight = getAverageHeight(xFin, yFin, currentSettings.maxDotSize);
                     // Raises the magnitude to the power 1.1 while keeping the sign. Magnitudes
                     // below 1 shrink, so 0.5 becomes about 0.467.
                     avgHeight = Math.Sign(avgHeight) * (float)Math.Pow(Math.Abs(avgHeight), 1.1);
@@ -1077,8 +1074,8 @@ namespace CNCImageCarve
             // Ends back at the origin at rapid height.
             halftoneSteps.Add(rapid1);
 
-            int feedrate = 0;
-            halftoneString = generateGCode(ref halftoneSteps, halftoneBit, false, 200, ref feedrate);
+            int lineCount = 0;
+            halftoneString = generateGCode(ref halftoneSteps, halftoneBit, false, 200, ref lineCount);
 
             UIUpdate(progressText, "Updating Preview");
             xnaViewer1.ClearRenderData();

@@ -238,7 +238,7 @@ namespace CNCImageCarve
                 tmpStr.Append(profileCopy.ToString());
             }
 
-            if (postProcessor.SelectedIndex != 1)
+            if (postProcessor.SelectedIndex != PostProcessor.PCNC_Auto)
             {
                 tmpStr.AppendLine("M5 (turn off spindle)");
                 tmpStr.AppendLine("M30 (end of program)");

@@ -5,14 +5,11 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using ClipperLib;
-using System.Drawing.Text;
 using Microsoft.Xna.Framework;
 using WinFormsGraphicsDevice;
 using CNCHelper;
 using Microsoft.Xna.Framework.Graphics;
 using Rhino.Licensing;
-
-using AutoUpdaterDotNET;
 
 namespace CNCImageCarve
 {
@@ -81,8 +78,8 @@ namespace CNCImageCarve
             {
                 if (hogged)
                 {
-                    int pixelX = (int)((float)steps[i].X / (float)currentSettings.workWidth * (float)width);
-                    int pixelY = (int)((float)steps[i].Y / (float)currentSettings.workHeight * (float)height);
+                    int pixelX = (int)(steps[i].X / currentSettings.workWidth * width);
+                    int pixelY = (int)(steps[i].Y / currentSettings.workHeight * height);
                     // The scaled position can reach the image width or height, so it is clamped to
                     // GetUpperBound - 1. X equal to workWidth maps to pixel width, which is
                     // clamped to width - 2. Negative positions are not clamped.
@@ -413,16 +410,16 @@ namespace CNCImageCarve
         /// </summary>
         private float getHighestInGrid(int startX, int startY, float sizeX, float sizeY)
         {
-            float foundMin = -currentSettings.carveDepth;
+            float highest = -currentSettings.carveDepth;
             for (int i = startY; i < startY + sizeY && i < height; i++)
             {
                 for (int j = startX; j < startX + sizeX && j < width; j++)
                 {
-                    foundMin = Math.Max(foundMin, imageHeights[j, i]);
+                    highest = Math.Max(highest, imageHeights[j, i]);
                 }
 
             }
-            return foundMin;
+            return highest;
         }
         /// <summary>
         /// Builds a zigzag raster of rows. Rows are spaced by passOverlap, or by 85% of the
@@ -431,7 +428,7 @@ namespace CNCImageCarve
         /// </summary>
         private void calculateSteps(BitData bit, ref List<Step> steps, float margin)
         {
-            float pixelWidth = (float)currentSettings.workWidth / width;
+            float pixelWidth = currentSettings.workWidth / width;
 
             int zigZag = (int)Math.Ceiling(currentSettings.workHeight / bit.passOverlap) + 1;
             if (margin > 0f)
@@ -504,17 +501,17 @@ namespace CNCImageCarve
             {
                 for (int y = -bitRadiusY; y <= bitRadiusY; y++)
                 {
-                    float absolutey = (float)y / bitRadiusY;
+                    float normalizedY = (float)y / bitRadiusY;
 
                     for (int x = -bitRadiusX; x <= bitRadiusX; x++)
                     {
-                        float absolutex = (float)x / (float)bitRadiusX;
+                        float normalizedX = (float)x / (float)bitRadiusX;
 
-                        float calc = 1 - ((absolutex * absolutex) + (absolutey * absolutey));
+                        float calc = 1 - ((normalizedX * normalizedX) + (normalizedY * normalizedY));
                         if (calc < 0)
                             calc = (radSq);
 
-                        bool inEllipse = (absolutex * absolutex) + (absolutey * absolutey) < 1;
+                        bool inEllipse = (normalizedX * normalizedX) + (normalizedY * normalizedY) < 1;
 
                         // For a sphere the offset is (1 - sqrt(1 - r²)) * radius, with r
                         // normalised to the radius. At r = 0.6 this gives (1 - 0.8) * radius = 0.2
@@ -527,12 +524,12 @@ namespace CNCImageCarve
             {
                 for (int y = -bitRadiusY; y <= bitRadiusY; y++)
                 {
-                    float absolutey = (float)y / bitRadiusY;
+                    float normalizedY = (float)y / bitRadiusY;
 
                     for (int x = -bitRadiusX; x <= bitRadiusX; x++)
                     {
-                        float absolutex = (float)x / (float)bitRadiusX;
-                        bool inEllipse = (absolutex * absolutex) + (absolutey * absolutey) < 1;
+                        float normalizedX = (float)x / (float)bitRadiusX;
+                        bool inEllipse = (normalizedX * normalizedX) + (normalizedY * normalizedY) < 1;
                         bitShapeOffsets[x + bitRadiusX, y + bitRadiusY] = inEllipse ? 0 : -1;
                     }
                 }
@@ -547,17 +544,17 @@ namespace CNCImageCarve
                     mult = (float)Math.Tan(Math.PI / 6.0);
                 for (int y = -bitRadiusY; y <= bitRadiusY; y++)
                 {
-                    float absolutey = (float)y / bitRadiusY;
+                    float normalizedY = (float)y / bitRadiusY;
 
                     for (int x = -bitRadiusX; x <= bitRadiusX; x++)
                     {
-                        float absolutex = (float)x / (float)bitRadiusX;
+                        float normalizedX = (float)x / (float)bitRadiusX;
 
-                        float len = (float)Math.Sqrt(absolutex * absolutex + absolutey * absolutey);
+                        float len = (float)Math.Sqrt(normalizedX * normalizedX + normalizedY * normalizedY);
                         float newLen = (len / mult) * radius;
                         newLen = newLen < 0 ? (radius) : newLen;
 
-                        bool inEllipse = (absolutex * absolutex) + (absolutey * absolutey) < 1;
+                        bool inEllipse = (normalizedX * normalizedX) + (normalizedY * normalizedY) < 1;
                         newLen = inEllipse ? newLen : -1;
                         bitShapeOffsets[x + bitRadiusX, y + bitRadiusY] = newLen;
                     }
@@ -572,7 +569,7 @@ namespace CNCImageCarve
         /// </summary>
         private void calculateBitParameters(BitData bit, float margin)
         {
-            radius = (float)bit.diameter * 0.5f * (1 + margin);
+            radius = bit.diameter * 0.5f * (1 + margin);
             radSq = radius * radius;
 
             float unitsDivider = (isMM ? (25.4f) : 1);
@@ -597,7 +594,7 @@ namespace CNCImageCarve
         private void calculatePerimeter(BitData bit, ref List<Step> steps, float margin)
         {
             calculateBitParameters(bit, 0);
-            float pixelWidth = (float)currentSettings.workWidth / width;
+            float pixelWidth = currentSettings.workWidth / width;
             if (steps.Count > 0)
             {
                 // When steps already exist, the bit rises at its last position and rapids to one
@@ -616,18 +613,18 @@ namespace CNCImageCarve
             int py = bitRadiusY;
 
             int px = bitRadiusX;
-            int maxX = width - bitRadiusX;
-            float minusBit = bit.diameter * 0.5f;
+            int end = width - bitRadiusX;
+            float yPos = bit.diameter * 0.5f;
             if ((margin > 0f && currentSettings.overcutHog) || (margin == 0 && currentSettings.overcutCarve))
             {
                 py = 0;
                 px = 0;
-                minusBit = 0;
-                maxX = width;
+                yPos = 0;
+                end = width;
             }
-            for (; px < maxX; px++)   //left to right
+            for (; px < end; px++)   //left to right
             {
-                addStep(px, py, px - 1, pixelWidth, minusBit, margin, true, ref steps);
+                addStep(px, py, px - 1, pixelWidth, yPos, margin, true, ref steps);
             }
             // The last step of each edge is locked so optimizeSteps keeps the corner.
             if (steps.Count > 0)
@@ -637,18 +634,18 @@ namespace CNCImageCarve
             {
                 px = width - 1;
                 py = 0;
-                maxX = height;
+                end = height;
             }
             else
             {
                 px = width - bitRadiusX;
                 py = bitRadiusY + 1;
-                maxX = height - bitRadiusY;
+                end = height - bitRadiusY;
             }
-            for (; py < maxX; py++)   //bottom to top
+            for (; py < end; py++)   //bottom to top
             {
-                minusBit = (float)py / (float)height * currentSettings.workHeight;
-                addStep(px, py, px, pixelWidth, minusBit, margin, true, ref steps);
+                yPos = (float)py / (float)height * currentSettings.workHeight;
+                addStep(px, py, px, pixelWidth, yPos, margin, true, ref steps);
             }
             if (steps.Count > 0)
                 steps[steps.Count - 1].canOptimize = false;
@@ -657,19 +654,19 @@ namespace CNCImageCarve
             {
                 px = width - 1;
                 py = height - 1;
-                maxX = 0;
+                end = 0;
             }
             else
             {
                 px = width - bitRadiusX;
                 py = height - bitRadiusY;
-                maxX = bitRadiusX;
+                end = bitRadiusX;
             }
 
-            minusBit = (float)py / (float)height * currentSettings.workHeight;
-            for (; px >= maxX; px--)   //right to left
+            yPos = (float)py / (float)height * currentSettings.workHeight;
+            for (; px >= end; px--)   //right to left
             {
-                addStep(px, py, px + 1, pixelWidth, minusBit, margin, true, ref steps);
+                addStep(px, py, px + 1, pixelWidth, yPos, margin, true, ref steps);
             }
             if (steps.Count > 0)
                 steps[steps.Count - 1].canOptimize = false;
@@ -678,18 +675,18 @@ namespace CNCImageCarve
             {
                 px = 0;
                 py = height - 1;
-                maxX = 0;
+                end = 0;
             }
             else
             {
                 px = bitRadiusX;
                 py = height - 1 - bitRadiusY;
-                maxX = bitRadiusY;
+                end = bitRadiusY;
             }
-            for (; py >= maxX; py--)   //top to bottom
+            for (; py >= end; py--)   //top to bottom
             {
-                minusBit = (float)py / (float)height * currentSettings.workHeight;
-                addStep(px, py, px, pixelWidth, minusBit, margin, true, ref steps);
+                yPos = (float)py / (float)height * currentSettings.workHeight;
+                addStep(px, py, px, pixelWidth, yPos, margin, true, ref steps);
             }
             if (steps.Count > 0)
                 steps[steps.Count - 1].canOptimize = false;
@@ -705,11 +702,11 @@ namespace CNCImageCarve
         {
             float result = 0;
 
-            float nx = x / (float)currentSettings.workWidth * (float)width;
+            float nx = x / currentSettings.workWidth * width;
             int left = (int)Math.Floor(nx);
             int right = left + 1;
 
-            float ny = y / (float)currentSettings.workHeight * (float)height;
+            float ny = y / currentSettings.workHeight * height;
             int bottom = (int)Math.Floor(ny);
             int top = bottom + 1;
 
@@ -718,10 +715,10 @@ namespace CNCImageCarve
             float BR = imageHeights[right, bottom];
             float TR = imageHeights[right, top];
 
-            float topRow = (right - nx) * BL + (nx - left) * BR;
-            float bottomRow = (right - nx) * TL + (nx - left) * TR;
+            float bottomRow = (right - nx) * BL + (nx - left) * BR;
+            float topRow = (right - nx) * TL + (nx - left) * TR;
 
-            result = (top - ny) * topRow + (ny - bottom) * bottomRow;
+            result = (top - ny) * bottomRow + (ny - bottom) * topRow;
 
             return result;
         }
@@ -739,20 +736,20 @@ namespace CNCImageCarve
 
             // Samples only every bitRadius/20 pixels (at least 1) to bound the cost. A radius of
             // 60 pixels checks every 3rd row and column.
-            int diameter = bitRadiusX / 20;
-            diameter = diameter > 0 ? diameter : 1;
-            int ediameter = bitRadiusY / 20;
-            ediameter = ediameter > 0 ? ediameter : 1;
+            int strideX = bitRadiusX / 20;
+            strideX = strideX > 0 ? strideX : 1;
+            int strideY = bitRadiusY / 20;
+            strideY = strideY > 0 ? strideY : 1;
 
             int minRY = ((1 > (y - bitRadiusY)) ? 0 : (y - bitRadiusY));
             int maxRY = ((height < (y + bitRadiusY)) ? height : (y + bitRadiusY));
             int minRX = ((1 > (x - bitRadiusX)) ? 0 : (x - bitRadiusX));
             int maxRX = ((width < (x + bitRadiusX)) ? width : (x + bitRadiusX));
             int realY;
-            for (int ry = minRY; ry < maxRY; ry += ediameter)
+            for (int ry = minRY; ry < maxRY; ry += strideY)
             {
                 realY = ry - y;
-                for (int rx = minRX; rx < maxRX; rx += diameter)
+                for (int rx = minRX; rx < maxRX; rx += strideX)
                 {
                     int realX = rx - x;
                     float offset = bitShapeOffsets[realX + bitRadiusX, realY + bitRadiusY];
@@ -760,7 +757,7 @@ namespace CNCImageCarve
                     // skipped.
                     if (offset >= 0)
                     {
-                        float imageHeight = imageHeights[rx, ry] + (float)margin;
+                        float imageHeight = imageHeights[rx, ry] + margin;
                         float calculatedHeight = result + offset;
                         float diff = (imageHeight - calculatedHeight);
                         diff = diff < 0 ? 0 : diff;
@@ -813,7 +810,7 @@ namespace CNCImageCarve
             float rapidsHeight = currentSettings.rapidsHeight;
             // Post processor 1 skips the header, and in inch mode scales X, Y, Z and rapids height
             // by 25.4.
-            if (currentSettings.postProcessor == 1 && !isMM)
+            if (currentSettings.postProcessor == PostProcessor.PCNC_Auto && !isMM)
             {
                 rapidsHeight *= 25.4f;
             }
@@ -827,7 +824,7 @@ namespace CNCImageCarve
             else if (originUpperRight.Checked)
                 offset = new Vector3(currentSettings.workWidth, currentSettings.workHeight, 0);
 
-            if (currentSettings.postProcessor != 1)
+            if (currentSettings.postProcessor != PostProcessor.PCNC_Auto)
             {
                 sb.AppendLine("(Carving Dimensions: " + currentSettings.carveDepth.ToString(CultureInfo.InvariantCulture) + "x" + currentSettings.workWidth.ToString(CultureInfo.InvariantCulture) + "x" + currentSettings.workHeight.ToString(CultureInfo.InvariantCulture) + ")");
                 sb.AppendLine("(Carving Depth: " + currentSettings.carveDepth.ToString(CultureInfo.InvariantCulture) + ")");
@@ -847,7 +844,7 @@ namespace CNCImageCarve
                 sb.AppendLine("G80 (cancel motion)");
             }
 
-            if (currentSettings.postProcessor != 1)
+            if (currentSettings.postProcessor != PostProcessor.PCNC_Auto)
             {
                 sb.AppendLine("G94 (units per minute)");
                 sb.AppendLine("G97 S" + bit.spindleSpeed.ToString() + " (set spindle speed)");
@@ -880,7 +877,7 @@ namespace CNCImageCarve
                 float argZ = stepsToCode[i].Z;
                 argX -= offset.X;
                 argY -= offset.Y;
-                if (currentSettings.postProcessor == 1 && !isMM)
+                if (currentSettings.postProcessor == PostProcessor.PCNC_Auto && !isMM)
                 {
                     argX *= 25.4f;
                     argY *= 25.4f;
@@ -976,10 +973,10 @@ namespace CNCImageCarve
                 Vector3 B = new Vector3(stepsToOptimize[i].X, stepsToOptimize[i].Y, stepsToOptimize[i].Z);
                 Vector3 C = new Vector3(stepsToOptimize[i + 1].X, stepsToOptimize[i + 1].Y, stepsToOptimize[i + 1].Z);
 
-                float angleOrSomething = Vector3.Dot(Vector3.Normalize(B - A), Vector3.Normalize(C - B));//angle between A->B and B->C
+                float dot = Vector3.Dot(Vector3.Normalize(B - A), Vector3.Normalize(C - B));//angle between A->B and B->C
 
                 // A point where the path turns back on itself is kept, since the cut must reach it.
-                if (angleOrSomething <= 0.999999f || !stepsToOptimize[i].canOptimize)
+                if (dot <= 0.999999f || !stepsToOptimize[i].canOptimize)
                 {
                     // Re-adds the previous point when it was dropped, so the kept segment starts
                     // where the straight run ended. The check compares references.

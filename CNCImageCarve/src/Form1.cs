@@ -105,7 +105,7 @@ namespace CNCImageCarve
         private bool blockValueChanged = false;
         private WallData[,] wallData;
         private bool[,] imageAlpha;
-        private int c;
+        private int tracedPointCount;
 
         private IContainer components;
         private SplitContainer splitContainer1;
@@ -405,8 +405,7 @@ namespace CNCImageCarve
             {
                 // The copy lets the stream be closed: a Bitmap built on a stream needs that stream to
                 // stay open for its lifetime.
-                Image temp2 = new Bitmap(temp);
-                pictureBox1.Image = temp2;
+                pictureBox1.Image = new Bitmap(temp);
                 stream.Close();
             }
             width = pictureBox1.Image.Width;
@@ -533,7 +532,7 @@ namespace CNCImageCarve
                     // Estimated minutes are distance divided by 75% of the feed speed, times the
                     // user's time scale. 300 units at feed 40 give 300 / 30 = 10 minutes at scale
                     // 1.
-                    UIUpdate(carveTime, formatTime((carveDistance / ((carveBit.feedSpeed * 0.75f)) * (float)(float)timeScale.Value)));
+                    UIUpdate(carveTime, formatTime((carveDistance / ((carveBit.feedSpeed * 0.75f)) * (float)timeScale.Value)));
                 }
             }
             catch (Exception e) { }
@@ -557,7 +556,7 @@ namespace CNCImageCarve
                 }
                 else
                 {
-                    UIUpdate(hogTime, formatTime((hogDistance / ((hogBit.feedSpeed * 0.75f))) * (float)(float)timeScale.Value));
+                    UIUpdate(hogTime, formatTime((hogDistance / ((hogBit.feedSpeed * 0.75f))) * (float)timeScale.Value));
                 }
             }
             catch (Exception e) { }
@@ -798,7 +797,6 @@ namespace CNCImageCarve
             // Resize Bitmap
             width = maxResize.Width;
             height = maxResize.Height;
-            int w = width;
             int h;
             // Do various things to calculate the best resolution to use
             float totalSquareArea = currentSettings.workWidth * currentSettings.workHeight;
@@ -810,15 +808,15 @@ namespace CNCImageCarve
             // gives 100 * 3 = 300 rows.
             if (totalSquareArea > 12)
             {
-                h = (int)((currentSettings.workHeight / (float)currentSettings.carveBit.passOverlap));
+                h = (int)(currentSettings.workHeight / currentSettings.carveBit.passOverlap);
             }
             else if (totalSquareArea > 6)
             {
-                h = (int)((currentSettings.workHeight / (float)currentSettings.carveBit.passOverlap)) * 2;
+                h = (int)(currentSettings.workHeight / currentSettings.carveBit.passOverlap) * 2;
             }
             else
             {
-                h = (int)((currentSettings.workHeight / (float)currentSettings.carveBit.passOverlap)) * 3;
+                h = (int)(currentSettings.workHeight / currentSettings.carveBit.passOverlap) * 3;
             }
 
             float mm = 1;
@@ -826,9 +824,7 @@ namespace CNCImageCarve
 
             // Columns come from the work width and carveDpi, with mm converted to inches first:
             // 100 mm at 50 dpi gives 196 columns.
-            int tempw = (int)((float)currentSettings.workWidth * currentSettings.carveDpi / mm);
-
-            w = tempw;
+            int w = (int)(currentSettings.workWidth * currentSettings.carveDpi / mm);
 
             return processImage(new Point(w, h), returnBitmap);
         }
@@ -900,7 +896,7 @@ namespace CNCImageCarve
                     float pixelValue = pixelValueHolder[pos] * 0.110F + pixelValueHolder[pos + 1] * 0.590F + pixelValueHolder[pos + 2] * 0.300F;
                     // Brightness maps linearly onto depth: 255 gives 0 and 0 gives -carveDepth, so
                     // with carveDepth 0.5 a value of 127.5 becomes -0.25.
-                    heights[i, jInv] = -((float)(255 - pixelValue) / 255.0f) * currentSettings.carveDepth;
+                    heights[i, jInv] = -((255 - pixelValue) / 255.0f) * currentSettings.carveDepth;
                     if (currentSettings.rapidAlpha && pixelValueHolder[pos + 3] < alphaCutoff)
                     {
                         // Pixels with alpha below alphaCutoff (10) get the -100 marker instead of

@@ -412,7 +412,7 @@ namespace WinFormsGraphicsDevice
 			
 			int total = sizeX*sizeY*6;
 			
-			int chunkCount = (int)Math.Ceiling((double)(total/3000000f));
+			int chunkCount = (int)Math.Ceiling(total/3000000f);
 			
 			for(int c = 0; c<chunkCount; c++)
 			{
@@ -806,10 +806,6 @@ namespace WinFormsGraphicsDevice
 				{
 					litEffect.TextureEnabled = true;
 					
-					Texture2D tex = material.texture;
-					Texture2D nulled = null;
-				
-					litEffect.Texture = nulled;
 					litEffect.Texture = null;
 					
 					try{
