@@ -21,7 +21,7 @@ namespace CNCImageCarve.Tests
         static readonly Regex Move = new Regex(@"^G0[01] X-?\d+\.\d{5} Y-?\d+\.\d{5} Z-?\d+\.\d{5}$", RegexOptions.Multiline);
 
         [Fact]
-        public void J01_StartShowsTrialTitleAndTrialWindow()
+        public void StartShowsTrialTitleAndTrialWindow()
         {
             Form1 f = Open();
             Assert.EndsWith("- Trial Version", f.Text);
@@ -29,7 +29,7 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void J02_ProjectOnTheCommandLineIsLoaded()
+        public void ProjectOnTheCommandLineIsLoaded()
         {
             ProjectData pd = new ProjectData
             {
@@ -71,7 +71,7 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void J03_LoadPictureByButtonAndByDrop()
+        public void LoadPictureByButtonAndByDrop()
         {
             Form1 f = Open();
             C<CheckBox>(f, "aspectRatioCheck").Checked = true;
@@ -96,7 +96,7 @@ namespace CNCImageCarve.Tests
         [InlineData("rotateCWToolStripMenuItem", 20, 40, 17, 1, 255, 0, 0)]
         [InlineData("rotateCCWToolStripMenuItem", 20, 40, 2, 38, 255, 0, 0)]
         [InlineData("invertColorsToolStripMenuItem", 40, 20, 1, 2, 0, 255, 255)]
-        public void J04_EditPictureMovesTheMarkedPixel(string item, int w, int h, int x, int y, int r, int g, int b)
+        public void EditPictureMovesTheMarkedPixel(string item, int w, int h, int x, int y, int r, int g, int b)
         {
             Form1 f = Open();
             Drop(f, Png("m.png", 40, 20, (px, py) => px == 1 && py == 2 ? Color.Red : Color.FromArgb(0, 128, 0)));
@@ -108,7 +108,7 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void J05_ChooseBitsAndConvertToMillimetres()
+        public void ChooseBitsAndConvertToMillimetres()
         {
             Form1 f = Open();
             Num(f, "workWidth").Value = 2;
@@ -134,7 +134,7 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void J06_GenerateGivesCountsTimesAndPreview()
+        public void GenerateGivesCountsTimesAndPreview()
         {
             Form1 f = Small();
             ClickAndWait(f, "generate");
@@ -149,7 +149,7 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void J07_SaveGCodeWritesCarveAndHogFiles()
+        public void SaveGCodeWritesCarveAndHogFiles()
         {
             Form1 f = Small();
             ClickAndWait(f, "generate");
@@ -165,7 +165,7 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void J08_GenerateProfileFollowsTheOutlineOffsetByTheBit()
+        public void GenerateProfileFollowsTheOutlineOffsetByTheBit()
         {
             // Transparent surroundings around an opaque square from 0.5 to 1.5 in.
             Form1 f = Small(Png("sq.png", 40, 40, (x, y) => x >= 10 && x < 30 && y >= 10 && y < 30 ? Color.White : Color.Transparent));
@@ -188,7 +188,7 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void J09_SaveProfileIsRefusedInTheTrial()
+        public void SaveProfileIsRefusedInTheTrial()
         {
             Form1 f = Open();
             Assert.Equal(new[] { "You can only save profile GCode with a licensed copy. Go to www.carving-shop.example and buy now!" },
@@ -196,7 +196,7 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void J10_GenerateHalftoneGivesDotsAndPreview()
+        public void GenerateHalftoneGivesDotsAndPreview()
         {
             Form1 f = Small();
             Assert.Single(Ui.Answer(() => Click(f, "selectHalftone"), "0.25in VCarve90|OK"));
@@ -214,7 +214,7 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void J11_SaveHalftoneIsRefusedInTheTrial()
+        public void SaveHalftoneIsRefusedInTheTrial()
         {
             Form1 f = Open();
             Assert.Equal(new[] { "You can only save halftone GCode with a licensed copy. Go to www.carving-shop.example and buy now!" },
@@ -222,7 +222,7 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void J12_OpenAndConvertWritesGeeFile()
+        public void OpenAndConvertWritesGeeFile()
         {
             Form1 f = Open();
             string input = Path.Combine(Dir, "in.nc");
@@ -237,7 +237,7 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void J13_PreviewCameraOrbitsZoomsPansAndCentres()
+        public void PreviewCameraOrbitsZoomsPansAndCentres()
         {
             Form1 f = Open();
             XNAViewer v = C<XNAViewer>(f, "xnaViewer1");
@@ -267,7 +267,7 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void J14_MaterialChoiceReachesTheViewer()
+        public void MaterialChoiceReachesTheViewer()
         {
             Form1 f = Open();
             Assert.Single(Ui.Answer(() => Click(f, "button8"), "Walnut|OK"));
@@ -275,7 +275,7 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void J15_PuzzleMakerCutsTransparentLines()
+        public void PuzzleMakerCutsTransparentLines()
         {
             Form1 f = Open();
             Drop(f, Png("p.png", 80, 60, (x, y) => Color.White));
@@ -288,7 +288,7 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void J16_SaveNewAndOpenProject()
+        public void SaveNewAndOpenProject()
         {
             Form1 f = Open();
             NumericUpDown width = Num(f, "workWidth");
@@ -308,7 +308,7 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void J16_DefaultProjectIsRestoredAtStartAndOnNew()
+        public void DefaultProjectIsRestoredAtStartAndOnNew()
         {
             Form1 f = Open();
             Num(f, "workWidth").Value = 4;
@@ -321,7 +321,7 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void J17_CloseWithUnsavedChangesAsks()
+        public void CloseWithUnsavedChangesAsks()
         {
             Form1 f = Open();
             Drop(f, Gradient());
@@ -340,7 +340,7 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void J18_HelpOpensTheViewerAndAboutSaysTrial()
+        public void HelpOpensTheViewerAndAboutSaysTrial()
         {
             Form1 f = Open();
             File.WriteAllText(Path.Combine(Dir, "quateRiaHelp.chm"), "");
@@ -359,7 +359,7 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void J19_TimeScaleRecomputesAndPostProcessorShowsMenu()
+        public void TimeScaleRecomputesAndPostProcessorShowsMenu()
         {
             Form1 f = Open();
             R.Set(f, "carveDistance", 300f);
@@ -376,7 +376,7 @@ namespace CNCImageCarve.Tests
         }
 
         [Fact]
-        public void J20_RollupPanelHeaderClickRollsUpAndBack()
+        public void RollupPanelHeaderClickRollsUpAndBack()
         {
             Form1 f = Open();
             Controls.RollupPanel p = C<Controls.RollupPanel>(f, "rollupPanel3");
