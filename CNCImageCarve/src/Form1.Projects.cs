@@ -47,8 +47,12 @@ namespace CNCImageCarve
                 DialogResult res = MessageBox.Show("Looks like you've switched to millimeters from inches.  Do you want to convert the project dimensions to millimeters?", "Change Units?", MessageBoxButtons.YesNo);
                 if (res == DialogResult.Yes)
                 {
+                    blockValueChanged = true;
                     workWidth.Value *= 25.4m;
                     workHeight.Value *= 25.4m;
+                    blockValueChanged = false;
+                    updatePreviewRes();
+                    IsSaved = false;
                     carveDepth.Value *= 25.4m;
                     rapidsHeight.Value *= 25.4m;
                     profileOffset.Value *= 25.4m;
@@ -65,8 +69,12 @@ namespace CNCImageCarve
                     DialogResult res = MessageBox.Show("Looks like you've switched to inches from millimeters.  Do you want to convert the project dimensions to inches?", "Change Units?", MessageBoxButtons.YesNo);
                     if (res == DialogResult.Yes)
                     {
+                        blockValueChanged = true;
                         workWidth.Value /= 25.4m;
                         workHeight.Value /= 25.4m;
+                        blockValueChanged = false;
+                        updatePreviewRes();
+                        IsSaved = false;
                         carveDepth.Value /= 25.4m;
                         rapidsHeight.Value /= 25.4m;
                         profileOffset.Value /= 25.4m;

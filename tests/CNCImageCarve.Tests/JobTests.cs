@@ -110,18 +110,25 @@ namespace CNCImageCarve.Tests
         [Fact]
         public void ChooseBitsAndConvertToMillimetres()
         {
+            // With a picture and Lock Aspect on, each size is converted once.
             Form1 f = Open();
-            Num(f, "workWidth").Value = 2;
-            List<string> seen = Ui.Answer(() =>
+            Drop(f, Png("p.png", 160, 120, (x, y) => Color.Gray));
+            Num(f, "workWidth").Value = 3;
+            Func<string, string, List<string>> pick = (carve, hog) => Ui.Answer(() =>
             {
                 Click(f, "selectCarve");
                 Click(f, "selectHog");
-            }, "3.175mm BallNose|OK", "6.35mm EndMill|OK", "Yes");
+            }, carve + "|OK", hog + "|OK", "Yes");
+            Func<decimal[]> size = () => new[] { "workWidth", "workHeight" }.Select(n => Math.Round(Num(f, n).Value, 3)).ToArray();
+            Assert.Equal(new[] { 3m, 2.25m }, size());
+            List<string> seen = pick("3.175mm BallNose", "6.35mm EndMill");
             Assert.Equal(3, seen.Count);
             Assert.StartsWith("Looks like you've switched to millimeters", seen[2]);
             Assert.Equal("Carve: 3.175mm BallNose", C<Button>(f, "selectCarve").Text);
             Assert.Equal("Hog: 6.35mm EndMill", C<Button>(f, "selectHog").Text);
-            Assert.Equal(50.8m, Num(f, "workWidth").Value);
+            Assert.Equal(new[] { 76.2m, 57.15m }, size());
+            Assert.StartsWith("Looks like you've switched to inches", pick("0.125in BallNose", "0.25in EndMill")[2]);
+            Assert.Equal(new[] { 3m, 2.25m }, size());
         }
 
         [Fact]
